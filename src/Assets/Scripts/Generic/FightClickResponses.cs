@@ -1,0 +1,11 @@
+namespace Idle
+{
+    public class FightFinishedResponse : ActionResponse
+    {
+        public int FightIndex
+        {
+            get;
+            private set;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Idle.Data;
+
+namespace Idle.Battle.Timeline {
+	public static class BattleTimelineFactory {
+		public static TimeLineComponent Create(Fight fight, BattleContext context) {
+			TimeLineComponent timelineComponent = new TimeLineComponent();
+			return timelineComponent;
+		}
+	}
+}

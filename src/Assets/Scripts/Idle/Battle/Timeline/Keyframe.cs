@@ -1,0 +1,7 @@
+namespace Idle.Battle.Timeline {
+	public class Keyframe {
+		public double Hp;
+
+		public Operation Operation;
+	}
+}

@@ -1,0 +1,9 @@
+namespace Idle.Server
+{
+    public class CancelGrindingFightRequest : ActionRequest
+    {
+        public CancelGrindingFightRequest()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Idle.Server
+{
+    public class StartGameRequest : ActionRequest
+    {
+        public StartGameRequest()
+        {
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using Cm.Ms;
+using Cm.Sl;
+using Cm.Ui;
+using Idle.Data;
+using Idle.Fe;
+using Spine.Unity;
+using Cm.Utils.Extensions;
+using Doozy.Engine.UI;
+using Idle.Data.ScriptableObjects;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Random = UnityEngine.Random;
+using DG.Tweening;
+using Doozy.Engine;
+using EasyAnalytics;
+using Idle.User;
+using System;
+using System.Collections;
+using BezierSolution;
+using Cm.Data.Survey;
+using Cm.Ui.Toast;
+using Cm.Utils;
+using Idle.Fe.Maps;
+using Idle.Utils;
+using K.A;
+using UnityEngine.Analytics;
+using UnityEngine.UI.Extensions;
+using Cm.Ms.Utils;
+using Cm.Sl.Analytics;
+using EasyMobile;
+using I2.Loc;
+
+
+namespace Idle.Ui
+{
+    public class LevelBarSegment : Brivabex.MonoGod
+    {
+
+        [SerializeField] private Color active;
+        [SerializeField] private Color inactive;
+        [SerializeField] private Image image;
+        [SerializeField] private Animator animator;
+
+        private bool isHighlighted;
+        private bool initialized;
+
+        private Coroutine highLightCoroutine;
+        
+        public void SetHighlighted(bool highlighted, bool useColorInterpolation)
+        {
+            if (this.highLightCoroutine != null)
+            {
+                this.StopCoroutine(this.highLightCoroutine);
+            }
+
+            this.highLightCoroutine = this.StartCoroutine(SetHighlightedCoroutine(highlighted, useColorInterpolation));
+        }
+
+        private IEnumerator SetHighlightedCoroutine(bool highlighted, bool useColorInterpolation)
+        {
+            var toHighlight = !this.isHighlighted && highlighted;
+            this.isHighlighted = highlighted;
+
+            if (useColorInterpolation && this.initialized)
+            {
+                if (!highlighted)
+                {
+                    yield return this.StartCoroutine(Interpolate(this.inactive, 0.1f));
+                }
+                else
+                {
+                    if (toHighlight)
+                    {
+                        yield return this.StartCoroutine(Interpolate(Color.yellow, 0.1f));
+                        yield return new WaitForSeconds(0.05f);
+                    }
+                    yield return this.StartCoroutine(Interpolate(this.active, 0.2f));
+                }
+            }
+            else
+            {
+                this.initialized = true;
+                this.image.color = highlighted ? this.active : this.inactive;
+            }
+
+            this.highLightCoroutine = null;
+        }
+
+        private IEnumerator Interpolate(Color toColor, float time)
+        {
+            var startTime = Time.time;
+            var startColor = this.image.color;
+
+            while (true)
+            {
+                var c = Mathf.Min(1.0f, (Time.time - startTime) / time);
+                this.image.color = Color.Lerp(startColor, toColor, c);
+                
+                if (c >= 1)
+                {
+                    yield break;
+                }
+
+                yield return 0;
+            }
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using Cm.Ms;
+using Cm.Sl;
+using Cm.Ui;
+using Idle.Data;
+using Idle.Fe;
+using Spine.Unity;
+using Cm.Utils.Extensions;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Random = UnityEngine.Random;
+
+namespace Idle.Ui {
+	public class SurveyWindowView : Brivabex.MonoGod
+	{
+
+		public event Action CoseButtonClicked;
+
+		[SerializeField] private CmButton closeButton;
+		[SerializeField] private CmButton submitButton;
+		[SerializeField] private TextMeshProUGUI titleText;
+		[SerializeField] private Transform content;
+
+		private Animator animator;
+		
+		protected override void AwakeMe()
+		{
+			animator = GetRequiredComponent<Animator>();
+			closeButton.onClick.AddListener(HandleCloseButton);
+		}
+
+		public void Close()
+		{
+			animator.SetTrigger("close");
+		}
+		
+		public void SetTitle(string text)
+		{
+			titleText.text = text;
+		}
+
+		public void AddSurveyItem(GameObject item)
+		{
+			item.transform.SetParent(content);
+			item.transform.localScale = Vector3.one;
+			submitButton.transform.SetAsLastSibling();
+		}
+
+		private void HandleCloseButton()
+		{
+			CoseButtonClicked?.Invoke();
+		}
+	}
+}

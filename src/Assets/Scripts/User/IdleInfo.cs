@@ -1,0 +1,10 @@
+using System;
+
+namespace Idle.User
+{
+    [Serializable]
+    public class IdleInfo
+    {
+        public long IdleStartTime;
+    }
+}

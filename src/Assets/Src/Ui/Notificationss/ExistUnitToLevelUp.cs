@@ -1,0 +1,34 @@
+using Idle.User;
+using UnityEngine;
+
+namespace Idle.Ui.Notification
+{
+    public class ExistUnitToLevelUp : NotificationBase
+    {
+        protected override void AwakeMe()
+        {
+            Root.Instance.Session.Events.AccountChanged += HandleAccountChanged;
+
+            Refresh();
+        }
+
+        protected override void DestroyMe()
+        {
+            Root.Instance.Session.Events.AccountChanged -= HandleAccountChanged;
+        }
+
+
+        void HandleAccountChanged(SessionEvents.AccountChangedArgs args)
+        {
+            Refresh();
+        }
+
+        private void Refresh()
+        {
+            SetVisible(
+                Root.Instance.Session.Helper.GetUnitsWhichCanBeLeveledUp(false).Count > 0 
+                || Root.Instance.Session.Helper.GetUnitsWhichCanBuyUpgrades().Count > 0
+                || Root.Instance.Session.Helper.GetGeneralUpgradesWhichCanBuy().Count > 0);
+        }
+    }
+}

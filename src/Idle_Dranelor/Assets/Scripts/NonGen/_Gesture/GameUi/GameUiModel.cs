@@ -1,0 +1,7 @@
+namespace Idle.Gesture
+{
+    public class GameUiModel
+    {
+        public int Coins;
+    }
+}

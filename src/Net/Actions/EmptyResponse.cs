@@ -1,0 +1,9 @@
+using Idle;
+using Newtonsoft.Json.Linq;
+
+namespace Net.Actions
+{
+	public class EmptyResponse : NetActionResponse
+	{
+	}
+}

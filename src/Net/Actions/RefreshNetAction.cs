@@ -1,0 +1,9 @@
+using Newtonsoft.Json;
+
+namespace Net.Actions
+{
+	public class RefreshNetAction : ActionRequest
+	{
+		public RefreshNetAction() : base("refresh") { }
+	}
+}

@@ -1,0 +1,11 @@
+namespace Idle
+{
+    using Brivabex;
+
+    public class DebugOverlay : MonoGod
+    {
+        public DebugOverlay()
+        {
+        }
+    }
+}
