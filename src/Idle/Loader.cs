@@ -2,8 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
-using Idle.Net;
+using Net;
 using UnityEngine.Networking;
 
 namespace Idle

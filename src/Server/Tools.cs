@@ -45,6 +45,20 @@ namespace Idle.Server
 			return player;
 		}
 
+		public UnitInstance CreateUnit(string id)
+		{
+			var world = db.GetEntity<World>("world");
+			var unit = new UnitInstance();
+			unit.Id = id;
+			unit.Definition = world.Units[id];
+			unit.UpgradesDefinitions = world.UnitsUpgradesChain[id];
+			unit.Level = unit.Definition.InitialLevel;
+			unit.Army = unit.Definition.InitialArmy;
+			unit.Upgrades = new System.Collections.Generic.List<string>();
+			unit.HP = Helper.ComputeUnitTotalHp(unit);
+			return unit;
+		}
+
 		public long CurrentTime()
 		{
 			return TimeUtils.UnixTimeNowMilliseconds();

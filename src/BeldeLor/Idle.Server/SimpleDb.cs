@@ -1,4 +1,3 @@
-using System.Runtime.Remoting;
 using Brivabex;
 using Idle.Data;
 using Idle.User;

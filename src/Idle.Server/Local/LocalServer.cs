@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Brivabex;
 using Idle.Data;
-using Idle.Net;
-using Idle.Net.Actions;
+using Net;
+using Net.Actions;
 using UnityEngine;
 
 namespace Idle.Server.Local

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Cm.Data.Survey;
-using Cm.Sl;
-using Cm.Ui;
-using Cm.Ui.Toast;
-using EasyAnalytics;
+using Brivabex.Sl;
+using Brivabex.Ui;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.UI;
 
 namespace Idle.Ui
 {

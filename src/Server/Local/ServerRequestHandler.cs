@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Brivabex;
+using Idle.Data;
+using Idle.User;
 
 namespace Idle.Server.Local
 {
@@ -23,6 +25,24 @@ namespace Idle.Server.Local
         protected virtual ServerResponse CustomHandle(ActionRequest request)
         {
             return null;
+        }
+
+        protected Player Player
+        {
+            get { return Context.Db.GetEntity<Player>(Const.DbEntity.Player); }
+        }
+
+        protected World World
+        {
+            get { return Context.Db.GetEntity<World>(Const.DbEntity.World); }
+        }
+
+        protected ServerResponse Respond(ActionRequest request, Dictionary<string, object> data, object actionData = null)
+        {
+            var response = new ServerResponse(ResponseCode.Ok, data, null);
+            response.ActionReq.Number = request.Number;
+            response.ActionReq.Data = actionData;
+            return response;
         }
 
         protected void PostProcessResponse(ServerResponse response)

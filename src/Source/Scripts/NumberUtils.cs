@@ -88,5 +88,10 @@ namespace Idle
 
             return zeroDecimal ? $"{numb:0.0}" : $"{numb:0}";
         }
+
+        public static string ConvertToSuffixNotation(this long number)
+        {
+            return ConvertToSuffixNotation((double)number);
+        }
     }
 }

@@ -1,4 +1,3 @@
-using UnityEngine;
 using Idle.User;
 
 namespace Idle.Battle {

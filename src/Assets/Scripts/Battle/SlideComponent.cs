@@ -2,7 +2,6 @@ using System;
 using Idle.Battle.Modes;
 using Idle.Data;
 using Idle.User;
-using UnityEngine;
 namespace Idle.Battle.Modes {
     public class SlideComponent {
         public event Action<ArrowReward> RewardHit;

@@ -1,10 +1,8 @@
 using Brivabex;
-using Cm.Sl;
+using Brivabex.Sl;
 using Idle.Services;
-using Idle.Sl;
 using Idle.User;
 using UnityEngine;
-using Logger = Cm.Sl.LogService;
 
 namespace Idle {
 	public class Root : CmRoot {

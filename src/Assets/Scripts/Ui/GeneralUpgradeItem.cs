@@ -1,15 +1,10 @@
 using System;
-using Cm.Sl;
-using Cm.Ui;
-using Cm.Utils.Extensions;
-using Doozy.Engine;
+using Brivabex.Sl;
+using Brivabex.Ui;
 using Idle.Data;
-using Idle.Data.ScriptableObjects;
-using Idle.Utils;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Random = UnityEngine.Random;
 
 namespace Idle.Ui
 {

@@ -1,36 +1,12 @@
 using System.Collections.Generic;
-using Cm.Ms;
-using Cm.Sl;
-using Cm.Ui;
+using Brivabex.Sl;
+using Brivabex.Ui;
 using Idle.Data;
-using Idle.Fe;
-using Spine.Unity;
-using Cm.Utils.Extensions;
-using Doozy.Engine.UI;
-using Idle.Data.ScriptableObjects;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Random = UnityEngine.Random;
-using DG.Tweening;
-using Doozy.Engine;
-using EasyAnalytics;
 using Idle.User;
 using System;
 using System.Collections;
-using BezierSolution;
-using Cm.Data.Survey;
-using Cm.Ui.Toast;
-using Cm.Utils;
-using Idle.Fe.Maps;
-using Idle.Utils;
-using K.A;
-using UnityEngine.Analytics;
-using UnityEngine.UI.Extensions;
-using Cm.Ms.Utils;
-using Cm.Sl.Analytics;
-using EasyMobile;
-using I2.Loc;
 
 
 namespace Idle.Ui

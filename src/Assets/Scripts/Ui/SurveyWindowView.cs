@@ -1,16 +1,9 @@
 using System;
-using Cm.Ms;
-using Cm.Sl;
-using Cm.Ui;
+using Brivabex.Sl;
+using Brivabex.Ui;
 using Idle.Data;
-using Idle.Fe;
-using Spine.Unity;
-using Cm.Utils.Extensions;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
-using Random = UnityEngine.Random;
 
 namespace Idle.Ui {
 	public class SurveyWindowView : Brivabex.MonoGod

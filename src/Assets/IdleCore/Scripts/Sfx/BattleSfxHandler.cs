@@ -1,7 +1,6 @@
 using Brivabex;
 using Idle.Battle;
 using Idle.User;
-using UnityEngine;
 
 using Idle.Vis;
 using Idle.Data;
@@ -66,7 +65,7 @@ namespace Idle.Sfx
 
         public void HandleFightFinished(BattleEvents.FightFinishedArgs args)
         {
-            if (args.Fight.FightType != FightType.Grind)
+            if (args.Fight.FightType != FightType.Normal)
             {
                 sfxEngine.PlaySfx("FightFinished", 0f);
             }
@@ -94,7 +93,7 @@ namespace Idle.Sfx
 
         public void HandleFightStarted(BattleEvents.FightStartedArgs args)
         {
-            if (args.Fight.FightType == FightType.Grind)
+            if (args.Fight.FightType == FightType.Normal)
             {
                 sfxEngine.PlayMusic("BattleMusicNormal");
             }

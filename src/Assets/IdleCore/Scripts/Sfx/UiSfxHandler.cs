@@ -1,7 +1,6 @@
 using Brivabex;
 using Brivabex.Idle;
 using Idle.User;
-using UnityEngine;
 
 namespace Idle.Sfx
 {

@@ -1,7 +1,6 @@
-using Idle.Battle.BattleEvents;
+using static Idle.Battle.BattleEvents;
 using Idle.User;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace Idle.Tutorial
 {

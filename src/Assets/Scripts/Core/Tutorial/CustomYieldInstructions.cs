@@ -1,5 +1,5 @@
-using Cm.Ui;
-using Idle.Battle.BattleEvents;
+using Brivabex.Ui;
+using static Idle.Battle.BattleEvents;
 using Idle.User;
 using System.Collections;
 using UnityEngine;
@@ -118,7 +118,7 @@ namespace Idle.Tutorial
 
         private void HandleBossHPChanged(TotalDealtDamageArgs args)
         {
-            if (args.Fight.FightType != FightTypes.GRIND && (args.Fight.BossHP - args.DamageDealt) / args.Fight.BossHP < this.progressHp)
+            if (args.Fight.FightType != Data.FightType.Normal && (args.Fight.BossHP - args.DamageDealt) / args.Fight.BossHP < this.progressHp)
             {
                 this.state.Battle.Actions.TotalDamageChanged -= this.HandleBossHPChanged;
                 this.hpLowerThanTreshold = true;

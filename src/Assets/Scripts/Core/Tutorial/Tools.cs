@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Cm.Ui;
+using Brivabex.Ui;
 using Idle.Battle;
 using Idle.User;
 using Idle.Vis;

@@ -1,5 +1,5 @@
 using System.Collections;
-using Cm.Sl;
+using Brivabex.Sl;
 using UnityEngine;
 
 namespace Idle.Tutorial

@@ -2,14 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Brivabex;
-using Cm.Sl;
+using Brivabex.Sl;
 using Idle.Data;
 using Idle.Vis;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering;
-using UnityEngine.UI;
 
 namespace Idle.Battle
 {

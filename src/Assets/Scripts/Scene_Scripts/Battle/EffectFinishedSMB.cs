@@ -1,4 +1,4 @@
-using Cm.Sl;
+using Brivabex.Sl;
 using Idle;
 using UnityEngine;
 

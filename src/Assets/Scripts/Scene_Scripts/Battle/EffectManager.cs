@@ -1,5 +1,5 @@
 using Brivabex;
-using Cm.Sl;
+using Brivabex.Sl;
 using Idle.Battle;
 using Idle.Data;
 using Idle.Sfx;
@@ -9,8 +9,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering;
-using UnityEngine.UI;
-using static UnityEngine.Object;
 
 namespace Idle.Vis
 {
@@ -353,11 +351,11 @@ namespace Idle.Vis
             textmPro.color = color;
 
             yield return StartCoroutine(
-                Utils.Iterate(startPosY, endPosY, 0.5f, value => { copy.transform.SetLocalPositionY((float)value); })
+                Brivabex.Utils.Iterate(startPosY, endPosY, 0.5f, value => { copy.transform.SetLocalPositionY((float)value); })
             );
 
             yield return StartCoroutine(
-                Utils.Iterate(1.0d, 0.0d, 0.2f, alpha => {
+                Brivabex.Utils.Iterate(1.0d, 0.0d, 0.2f, alpha => {
                     var color1 = textmPro.color;
                     color1.a = (float)alpha;
                     textmPro.color = color1;

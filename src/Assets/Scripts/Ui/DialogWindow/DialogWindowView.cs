@@ -3,7 +3,6 @@ using Brivabex.Ui;
 using System;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Idle.Ui
 {

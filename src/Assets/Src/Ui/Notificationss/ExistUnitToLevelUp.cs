@@ -1,5 +1,4 @@
 using Idle.User;
-using UnityEngine;
 
 namespace Idle.Ui.Notification
 {

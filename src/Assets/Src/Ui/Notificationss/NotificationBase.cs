@@ -1,6 +1,5 @@
 using Brivabex.Ui;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Idle.Ui.Notification
 {

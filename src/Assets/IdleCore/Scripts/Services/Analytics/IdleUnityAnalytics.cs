@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Idle.Battle;
-using Idle.Battle.UnitManager;
 using Idle.Data;
 using Idle.User;
 using Idle.Vis;
-using UnityEngine;
 using UnityEngine.Analytics;
 
 namespace Idle.Services

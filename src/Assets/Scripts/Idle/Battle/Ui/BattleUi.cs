@@ -1,4 +1,3 @@
-using UnityEngine;
 
 namespace Idle.Battle.Ui {
 	public class BattleUi : Brivabex.MonoGod {

@@ -4,9 +4,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Idle.Vis;
-using Idle.Data.Json;
-using Cm.Ui;
-using Cm.Sl;
+using Brivabex.Ui;
+using Brivabex.Sl;
 
 namespace Idle.Ui
 {

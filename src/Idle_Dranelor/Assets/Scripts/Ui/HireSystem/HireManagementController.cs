@@ -1,12 +1,9 @@
 using Brivabex;
 using Idle.Data;
-using Idle.Data.Json;
 using Idle.User;
 using System;
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Idle.Ui
 {

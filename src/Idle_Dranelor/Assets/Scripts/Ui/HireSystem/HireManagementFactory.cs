@@ -1,8 +1,7 @@
 using Brivabex;
 
-using Cm.Sl;
+using Brivabex.Sl;
 using Idle.Data;
-using Idle.Data.Json;
 using Idle.User;
 using UnityEngine;
 

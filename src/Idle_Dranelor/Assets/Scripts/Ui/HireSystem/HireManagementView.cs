@@ -1,8 +1,7 @@
 using Brivabex;
 using System;
 using UnityEngine;
-using UnityEngine.UI;
-using Cm.Ui;
+using Brivabex.Ui;
 
 namespace Idle.Ui
 {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 using Idle.Vis;
-using Cm.Sl;
+using Brivabex.Sl;
 
 namespace Idle.Ui
 {

@@ -1,8 +1,6 @@
-using Cm.Math.Extensions;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Rendering;
 
 
 namespace Idle.Vis

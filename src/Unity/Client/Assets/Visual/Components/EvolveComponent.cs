@@ -1,14 +1,10 @@
 using Brivabex;
-using Cm.Sl;
+using Brivabex.Sl;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LGUI;
-using UnityEngine.UI;
+using Idle.Data;
 using Idle.User;
-using Sb.Def;
-using TMPro;
-using Cm.Ext;
 
 namespace Idle.Vis
 {

@@ -1,9 +1,5 @@
-using Cm.Anim;
-using UnityEngine;
 using Idle.Battle;
-using Idle.Def;
 using Idle.User;
-using App.Equation;
 
 namespace Idle.Vis
 {

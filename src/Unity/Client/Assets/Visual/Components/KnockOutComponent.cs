@@ -1,7 +1,6 @@
 using Brivabex;
 using UnityEngine;
 using TMPro;
-using Cm.Ext;
 using Idle.User;
 
 namespace Idle.Vis

@@ -1,7 +1,5 @@
 using Brivabex;
-using UI.Guide;
 using UnityEngine;
-using UnityEngine.AI;
 using System.Collections.Generic;
 
 namespace Idle.Vis

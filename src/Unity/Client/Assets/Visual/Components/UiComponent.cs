@@ -1,10 +1,6 @@
 using Brivabex;
-using Player;
-using Cm.Guide;
 using UnityEngine;
-using Idle.Bind;
 using TMPro;
-using Cm.Ext;
 
 namespace Idle.Vis
 {

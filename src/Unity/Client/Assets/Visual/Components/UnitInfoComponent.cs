@@ -1,11 +1,7 @@
 using System;
 using Brivabex;
-using LGUI;
 using UnityEngine;
-using UI.Screen.Forge;
-using UI.Vis;
 using TMPro;
-using Cm.Ext;
 
 namespace Idle.Vis
 {

@@ -1,7 +1,6 @@
 using Brivabex;
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.UI;
 
 namespace Idle.Vis
 {

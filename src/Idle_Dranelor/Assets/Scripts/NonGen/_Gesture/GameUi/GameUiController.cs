@@ -1,5 +1,5 @@
 using Brivabex;
-using Cm.Sl;
+using Brivabex.Sl;
 using Idle.Battle;
 using Idle.User;
 using Idle.Vis;
@@ -157,7 +157,7 @@ namespace Idle.Gesture
         {
             if (!bossFightLostOrCancelled)
             {
-                view.SetStartBossFightButtonActive(args.Fight.FightType == FightType.STANDARD && args.Grinding);
+                view.SetStartBossFightButtonActive(args.Fight.FightType == Data.FightType.Normal && args.Grinding);
             }
 
             view.SetLeaveFightButtonActive(false);
@@ -173,7 +173,7 @@ namespace Idle.Gesture
             view.SetCoins(Root.Instance.Session.Player.Account.Resources.Gold);
             view.SetBossHP(args.BossHp, args.Fight.BossHP);
             view.SetKilled(0, args.Fight.DummyCount);
-            if (args.Fight.FightType == FightType.STANDARD)
+            if (args.Fight.FightType == Data.FightType.Normal)
             {
                 view.SetBossFightTimerBarActive(false);
                 view.SetKilledContainerActive(true);

@@ -1,6 +1,6 @@
 using Brivabex;
-using Cm.Sl;
-using Cm.Ui;
+using Brivabex.Sl;
+using Brivabex.Ui;
 using Idle;
 using System;
 using System.Collections;

@@ -2,7 +2,6 @@ using Idle.Battle.Modes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 using Idle.Data;
 using Idle.User;
 using Idle.Battle.Art;

@@ -1,0 +1,11 @@
+namespace Idle.Data
+{
+    public enum BattleGeneralMultiplicatorType
+    {
+        HeroDpsIncrease,
+        HeroHPIncrease,
+        CoinsFromNormalBattlesIncrease,
+        CoinsFromBossBattlesIncrease,
+        CoinsFromSlidingIncrease
+    }
+}

@@ -1,0 +1,10 @@
+namespace Idle.Data
+{
+    public enum BattleUnitMultiplicatorType
+    {
+        HeroDpsIncrease,
+        HeroDpsIncreaseBossEnemies,
+        HeroDpsIncreaseNormalEnemies,
+        GoldIncreaseInBattle
+    }
+}

@@ -1,0 +1,12 @@
+namespace Idle.Data
+{
+    public enum ElementType
+    {
+        Fire,
+        Water,
+        Air,
+        Ether,
+        Mind,
+        Spirit
+    }
+}

@@ -1,0 +1,12 @@
+namespace Idle.Data
+{
+    public class EnemyDefinition
+    {
+        public string Name;
+        public ElementType Element;
+        public float AttackInterval;
+        public float AttackAnimationDelay;
+        public double RelativeHP;
+        public double RelativeDPS;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Idle.Data
+{
+    public enum FightType
+    {
+        Normal,
+        NormalBoss,
+        EpicBoss
+    }
+}

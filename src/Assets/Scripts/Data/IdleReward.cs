@@ -1,0 +1,11 @@
+using System;
+
+namespace Idle.Data
+{
+    [Serializable]
+    public class IdleReward
+    {
+        public Resources Resources;
+        public int FightsJumped;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Idle.Data
+{
+    public class Links
+    {
+        public string AndroidMarketUrl;
+        public string SupportEmail;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Idle.Data
+{
+    [Serializable]
+    public class Reward
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Idle.Tutorial
+{
+    public enum CommandType
+    {
+        Action,
+        Condition
+    }
+}

@@ -1,0 +1,16 @@
+namespace Idle.Tutorial
+{
+    public enum ConditionType
+    {
+        WaitForTap,
+        WaitForAttack,
+        WaitForBossHpHealth,
+        WaitForButtonClick,
+        OrWaitForButtonClick,
+        Wait,
+        WaitForUnitSelection,
+        WaitForArtefactCollection,
+        WaitForUpgradeCanBePurchased,
+        WaitForLevelUpCanBePurchased
+    }
+}

@@ -1,0 +1,11 @@
+namespace Idle.Tutorial
+{
+    public enum TriggerType
+    {
+        BattleStart,
+        ExistsUnitToLevelUp,
+        PreviousStepFinished,
+        FightStarted,
+        FightFailed
+    }
+}

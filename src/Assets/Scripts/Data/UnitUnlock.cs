@@ -1,0 +1,8 @@
+namespace Idle.Data
+{
+    public class UnitUnlock
+    {
+        public string Id;
+        public double Coins;
+    }
+}

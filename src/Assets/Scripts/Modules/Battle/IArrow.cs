@@ -1,0 +1,6 @@
+namespace Idle.Battle
+{
+    public interface IArrow
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using Idle.Data;
+
+namespace Idle.User
+{
+    [Serializable]
+    public class Account
+    {
+        public Resources Resources;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Brivabex.Cons
+{
+    public class Log
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Brivabex
+{
+    public interface IAppState
+    {
+        void Enter();
+        void Exit();
+        void UpdateLoop();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brivabex
+{
+    public interface IScheduler
+    {
+        void ScheduleAfterTime(float seconds, Action action);
+    }
+}

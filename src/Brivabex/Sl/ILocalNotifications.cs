@@ -1,0 +1,7 @@
+namespace Brivabex.Sl
+{
+    public interface ILocalNotifications
+    {
+        void ClearNotifications();
+    }
+}

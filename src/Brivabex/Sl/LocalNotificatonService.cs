@@ -1,0 +1,9 @@
+namespace Brivabex.Sl
+{
+    public class LocalNotificatonService : ILocalNotifications
+    {
+        public void ClearNotifications()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Brivabex.Sl
+{
+    public class NullAds : IAds
+    {
+    }
+}

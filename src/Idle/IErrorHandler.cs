@@ -1,0 +1,7 @@
+namespace Idle
+{
+    public interface IErrorHandler
+    {
+        void HandleDownloadDataError(long code, string message);
+    }
+}

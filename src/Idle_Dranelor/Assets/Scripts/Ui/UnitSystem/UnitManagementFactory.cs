@@ -1,0 +1,8 @@
+using Brivabex;
+
+namespace Idle.Ui
+{
+    public class UnitManagementFactory : MonoGod
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Idle.Server
+{
+    public class ServerException : Exception
+    {
+        public ServerException(string message)
+            : base(message)
+        {
+        }
+    }
+}

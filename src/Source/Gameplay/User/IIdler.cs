@@ -1,0 +1,10 @@
+using System;
+
+namespace Idle.User
+{
+    public interface IIdler
+    {
+        void StartIdle();
+        void ReturnFromIdle(Action<ReturnFromIdleResponse> onResponse);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace App.Vis
+{
+    public class UnitSpriteMasker : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for Unity: a script attached to animator states, told when a state is entered and left.
+namespace UnityEngine
+{
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for Unity: form fields sent as application/x-www-form-urlencoded.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Net.Http;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+        public void AddField(string fieldName, string value)
+        {
+            fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
+        }
+
+        public void AddField(string fieldName, int i)
+        {
+            AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
+        }
+
+        internal HttpContent ToContent()
+        {
+            return new FormUrlEncodedContent(fields);
+        }
+    }
+}
