@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameRun : IDisposable
+{
+    public const float Frame = 1f / 30f;
+
+    public GameRun(string scene = "boot", string data = null)
+    {
+        Engine.Reset();
+        Data = data ?? Directory.CreateTempSubdirectory("slider").FullName;
+        Program.Start(Data, scene);
+    }
+
+    public string Data { get; }
+
+    public void Seconds(float seconds)
+    {
+        for (var time = 0f; time < seconds; time += Frame)
+        {
+            Engine.Step(Frame);
+        }
+    }
+
+    public void Until(Func<bool> condition, float maxSeconds = 30f)
+    {
+        for (var time = 0f; !condition(); time += Frame)
+        {
+            Assert.True(time < maxSeconds, "timed out; errors: " + string.Join(" | ", Engine.Errors));
+            Engine.Step(Frame);
+            Thread.Sleep(1);
+        }
+    }
+
+    public void Click(string name)
+    {
+        Assert.Equal(ClickResult.Clicked, Engine.Click(name));
+        Seconds(0.1f);
+    }
+
+    public bool Shows(string text)
+    {
+        return Engine.Look().Any(x => x.Contains(text));
+    }
+
+    public void ToMenu()
+    {
+        Until(() => Shows("agreeButton"));
+        Click("agreeButton");
+        Until(() => Engine.ActiveScene == "menu" && Shows("PlayButton"));
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+    }
+}
