@@ -482,7 +482,7 @@ namespace Idle.Vis
             yield return new WaitForSeconds(1f);
             gameUi.HideHpBar(args.Grinding);
             
-            if (!args.Grinding)
+            if (!args.Grinding && args.NextFight != null)
             {
                 var envThis = Root.Instance.Session.Helper.GetFightEnvironment(args.FightIndex);
                 var envNext = Root.Instance.Session.Helper.GetFightEnvironment(args.FightIndex + 1);
@@ -544,6 +544,7 @@ namespace Idle.Vis
 
         private void HandleUnitMouseDown(Visual obj)
         {
+            battle.ActivateArtifactCollecting(obj.Id);
         }
 
         private void HandleBossFigtRewardAdded(SessionEvents.BossFightRewardAddedArgs args)

@@ -70,7 +70,7 @@ namespace Idle.Sfx
                 sfxEngine.PlaySfx("FightFinished", 0f);
             }
 
-            if (args.Fight.FightType != args.NextFight.FightType)
+            if (args.NextFight != null && args.Fight.FightType != args.NextFight.FightType)
             {
                 sfxEngine.PauseMusic();
             }

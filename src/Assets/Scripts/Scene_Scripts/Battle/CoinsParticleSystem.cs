@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using Brivabex;
 using UnityEngine;
@@ -11,7 +10,14 @@ namespace Idle.Vis
 
         public IEnumerator Play(int speed, GameObject target, float groundY)
         {
-            throw new NotImplementedException("issue 6");
+            var start = transform.position;
+            var ground = new Vector3(start.x, groundY, start.z);
+            var end = target.transform.position;
+
+            yield return StartCoroutine(VisualUtils.Iterate(start, ground, (ground - start).magnitude / speed, position => transform.position = position));
+            yield return StartCoroutine(VisualUtils.Iterate(ground, end, (end - ground).magnitude / speed, position => transform.position = position));
+
+            Destroy(gameObject);
         }
     }
 }

@@ -1,22 +1,24 @@
-using System;
+using UnityEngine;
 
 namespace Idle.Vis
 {
     public class ArtifactSingleSelectorComponent : VisComponent
     {
+        [SerializeField] private GameObject circle;
+
         public void SetCircleActive(bool active)
         {
-            throw new NotImplementedException("issue 6");
+            circle.SetActive(active);
         }
 
         public void Deselect()
         {
-            throw new NotImplementedException("issue 6");
+            SetCircleActive(false);
         }
 
         public void SetActive(bool active)
         {
-            throw new NotImplementedException("issue 6");
+            Visual.GetBox().enabled = active;
         }
     }
 }

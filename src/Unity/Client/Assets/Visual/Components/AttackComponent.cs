@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using UnityEngine;
 
 namespace Idle.Vis
 {
@@ -14,16 +16,29 @@ namespace Idle.Vis
 
         public AttackType Attack;
 
+        [SerializeField] private float attackDuration = 0.5f;
+
+        private bool attacking;
+
         public event Action<Visual> AttackStarted;
 
         public void PlaySingleFight()
         {
-            throw new NotImplementedException("issue 6");
+            StartCoroutine(AttackCoroutine());
         }
 
         public bool IsAttacking()
         {
-            throw new NotImplementedException("issue 6");
+            return attacking;
+        }
+
+        private IEnumerator AttackCoroutine()
+        {
+            attacking = true;
+            AttackStarted?.Invoke(Visual);
+            Visual.PlayAnim("Attack");
+            yield return new WaitForSeconds(attackDuration);
+            attacking = false;
         }
     }
 }

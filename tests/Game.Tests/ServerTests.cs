@@ -1,0 +1,384 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brivabex;
+using Idle;
+using Idle.Server;
+using Idle.Server.Local;
+using Idle.User;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+public class ServerTests : IDisposable
+{
+    private readonly GameRun run = new GameRun();
+
+    public ServerTests()
+    {
+        run.ToMenu();
+    }
+
+    public void Dispose()
+    {
+        run.Dispose();
+    }
+
+    private static Session Session
+    {
+        get { return Root.Instance.Session; }
+    }
+
+    private static ISessionActions Actions
+    {
+        get { return Session.Actions; }
+    }
+
+    private static Player Client
+    {
+        get { return Session.Player; }
+    }
+
+    private static LocalServer Server
+    {
+        get { return UnityEngine.Object.FindObjectOfType<LocalServer>(); }
+    }
+
+    private static Player ServerPlayer
+    {
+        get { return Engine.Get<IDb>(Server, "db").GetEntity<Player>("player"); }
+    }
+
+    private static Player SavedPlayer
+    {
+        get { return Idle.Utils.DefaultJsonSerializer.FromJson<Player>(PlayerPrefs.GetString("player")); }
+    }
+
+    private static UnitInstance Unit(string id)
+    {
+        return Client.Team.Units.Find(x => x.Id == id);
+    }
+
+    private static void Ok(EmptyResponse response)
+    {
+    }
+
+    private static void Refused(Action request)
+    {
+        var before = JsonConvert.SerializeObject(Client) + JsonConvert.SerializeObject(ServerPlayer);
+        request();
+        Assert.Equal(before, JsonConvert.SerializeObject(Client) + JsonConvert.SerializeObject(ServerPlayer));
+    }
+
+    private static void Gold(double expected)
+    {
+        Assert.Equal(expected, Client.Account.Resources.Gold);
+        Assert.Equal(expected, ServerPlayer.Account.Resources.Gold);
+    }
+
+    [Fact]
+    public void AFreshStartCreatesTheSavedPlayerFromTheWorldAndStartGameKeepsIt()
+    {
+        var world = Session.World;
+        Assert.Equal(new[] { "knight", "archer" }, Client.Team.Units.Select(x => x.Id));
+        Assert.All(Client.Team.Units, x => Assert.Equal(Session.Helper.ComputeUnitTotalHp(x), x.HP));
+        Assert.Equal(world.InitialResources.Fire, Client.Account.Resources.Fire);
+        Assert.Equal(2, SavedPlayer.Account.Resources.Air);
+        Assert.Equal(0, SavedPlayer.Progress.Fight);
+
+        Actions.AddCoins(5, Ok);
+        Actions.StartGame(Ok);
+        Gold(5);
+    }
+
+    [Fact]
+    public void CoinsAndResourcesAddUpAndAnUnknownResourceIsRefused()
+    {
+        Actions.AddCoins(12.5, Ok);
+        Actions.AddResources("water", 3, Ok);
+
+        Gold(12.5);
+        Assert.Equal(3, Client.Account.Resources.Water);
+        Refused(() => Assert.Throws<ArgumentException>(() => Actions.AddResources("wood", 1, Ok)));
+    }
+
+    [Fact]
+    public void HiringPaysTheCostAndAddsTheNewMembersHP()
+    {
+        var hired = new List<string>();
+        Session.Events.UnitsHired += x => hired.Add(x.Unit.Id);
+
+        Refused(() => Actions.HireUnits("knight", 1, Ok));
+        Actions.AddCoins(80, Ok);
+        Actions.AddResources("fire", 2, Ok);
+        Actions.HireUnits("knight", 1, Ok);
+
+        Assert.Equal(2, Unit("knight").Army);
+        Assert.Equal(300, Unit("knight").HP);
+        Assert.Equal(0, Client.Account.Resources.Fire);
+        Gold(0);
+        Assert.Equal(new[] { "knight" }, hired);
+    }
+
+    [Fact]
+    public void LevelUpPaysEverySubLevelUntilTheLastLevel()
+    {
+        var leveled = 0;
+        Session.Events.UnitLeveledUp += x => leveled++;
+
+        Refused(() => Actions.LevelUpUnit("knight", Ok));
+        Actions.AddCoins(1000, Ok);
+        for (int i = 0; i < 18; i++)
+        {
+            Actions.LevelUpUnit("knight", Ok);
+        }
+
+        Assert.Equal(5, Unit("knight").Level);
+        Assert.Equal(0, Unit("knight").SubLevel);
+        Assert.Equal(440, Unit("knight").HP);
+        Assert.Equal(5, ServerPlayer.Team.Units[0].Level);
+        Assert.Equal(18, leveled);
+        Gold(10);
+        Refused(() => Actions.LevelUpUnit("knight", Ok));
+    }
+
+    [Fact]
+    public void UnlockingTakesOnlyTheNextUnitOfTheChainForItsCoins()
+    {
+        var added = new List<string>();
+        Session.Events.UnitAdded += x => added.Add(x.UnitInstance.Id);
+
+        Refused(() => Actions.UnlockUnit("mage", Ok));
+        Actions.AddCoins(150, Ok);
+        Refused(() => Actions.UnlockUnit("archer", Ok));
+        Actions.UnlockUnit("mage", Ok);
+
+        Assert.Equal(new[] { "knight", "archer", "mage" }, Client.Team.Units.Select(x => x.Id));
+        Assert.Equal(100, Unit("mage").HP);
+        Assert.Contains("mage", ServerPlayer.UnlockedUnits);
+        Assert.Equal(new[] { "mage" }, added);
+        Gold(0);
+        Actions.AddCoins(150, Ok);
+        Refused(() => Actions.UnlockUnit("mage", Ok));
+    }
+
+    [Fact]
+    public void AddingToTheTeamTakesOnlyAnUnlockedUnitNotYetInIt()
+    {
+        Refused(() => Actions.AddUnitToTeam("mage", x => { }));
+        ServerPlayer.UnlockedUnits.Add("mage");
+        Actions.AddUnitToTeam("mage", x => { });
+
+        Assert.Equal(1, Unit("mage").Army);
+        Assert.Equal(3, ServerPlayer.Team.Units.Count);
+        Refused(() => Actions.AddUnitToTeam("mage", x => { }));
+    }
+
+    [Fact]
+    public void AGeneralUpgradeNeedsItsRequiredUpgradeAndItsCoins()
+    {
+        var bought = new List<string>();
+        Session.Events.GeneralUpgradeAdded += x => bought.Add(x.GeneralUpgradeId);
+        Actions.AddCoins(60, Ok);
+
+        Refused(() => Actions.BuyGeneralUpgrade("gu_attack_2", Ok));
+        Refused(() => Actions.BuyGeneralUpgrade("gu_hp_1", Ok));
+        Actions.BuyGeneralUpgrade("gu_attack_1", Ok);
+
+        Assert.Equal(new[] { "gu_attack_1" }, Client.GeneralUpgrades);
+        Assert.Equal(new[] { "gu_attack_1" }, ServerPlayer.GeneralUpgrades);
+        Assert.Equal(new[] { "gu_attack_1" }, bought);
+        Gold(0);
+    }
+
+    [Fact]
+    public void AUnitUpgradeNeedsTheUpgradeBeforeItAndItsRequirements()
+    {
+        var bought = new List<string>();
+        Session.Events.UnitUpgradeBought += x => bought.Add(x.UpgradeId);
+        Actions.AddCoins(200, Ok);
+
+        Refused(() => Actions.BuyUnitUpgrade("knight_bossbane", "knight", Ok));
+        Actions.BuyUnitUpgrade("knight_sword", "knight", Ok);
+        Refused(() => Actions.BuyUnitUpgrade("knight_plunder", "knight", Ok));
+
+        Assert.Equal(new[] { "knight_sword" }, Unit("knight").Upgrades);
+        Assert.Equal(new[] { "knight_sword" }, ServerPlayer.Team.Units[0].Upgrades);
+        Assert.Equal(new[] { "knight_sword" }, bought);
+        Gold(150);
+    }
+
+    [Fact]
+    public void StartedFightsAndTheCheatMoveTheFightWithinTheWorldAndProgressChangesNothing()
+    {
+        Actions.FightStarted(2, Ok);
+        Assert.Equal(2, Client.Progress.MaxFight);
+        Actions.FightStarted(99, Ok);
+        Assert.Equal(19, Client.Progress.Fight);
+        Actions.SetFightCheat(5, Ok);
+
+        Assert.Equal(5, Client.Progress.Fight);
+        Assert.Equal(19, ServerPlayer.Progress.MaxFight);
+        Refused(() => ((ServerSessionActions)Actions).FightProgressChanged(100, Ok));
+    }
+
+    [Fact]
+    public void AWonFightMovesOnAndSavesAndABossPaysItsResourcesButNotItsGold()
+    {
+        var rewards = new List<string>();
+        Session.Events.BossFightRewardAdded += x => rewards.Add(x.Reward.ToString());
+        Actions.SetFightCheat(3, Ok);
+
+        Actions.FightFinished(3, x => { });
+        Assert.Equal(4, SavedPlayer.Progress.Fight);
+        Assert.Equal(4, Client.Account.Resources.Fire);
+        Actions.FightFinished(4, x => { });
+
+        Assert.Equal(5, Client.Progress.Fight);
+        Assert.Equal(5, SavedPlayer.Progress.MaxFight);
+        Assert.Equal(4, Client.Account.Resources.Air);
+        Assert.Equal(new[] { "fire:2 air:2" }, rewards);
+        Gold(0);
+    }
+
+    [Fact]
+    public void ALostBossIsGroundOnTheFightBeforeUntilTheGrindingIsLeft()
+    {
+        Actions.SetFightCheat(3, Ok);
+        Actions.FightLost(3, Ok);
+
+        Assert.True(SavedPlayer.Progress.Grinding);
+        Assert.Equal(2, SavedPlayer.Progress.Fight);
+        Actions.FightFinished(2, x => { });
+        Assert.Equal(2, Client.Progress.Fight);
+        Actions.CancelGrindingFight(Ok);
+
+        Assert.False(Client.Progress.Grinding);
+        Assert.Equal(3, Client.Progress.Fight);
+        Assert.Equal(3, ServerPlayer.Progress.Fight);
+    }
+
+    [Fact]
+    public void UnitHPIsSetWithinItsTotalKnockedOutAndRevived()
+    {
+        var revived = new List<string>();
+        Session.Events.UnitHPChanged += x => revived.Add(x.UnitInstance.Id + " " + x.Revived);
+
+        Actions.SetUnitHP("knight", 100, Ok);
+        Assert.Equal(100, ServerPlayer.Team.Units[0].HP);
+        Actions.SetUnitHP("knight", 1000, Ok);
+        Assert.Equal(150, Unit("knight").HP);
+        Actions.KnockOutUnit("knight", Ok);
+
+        Assert.Equal(0, Unit("knight").HP);
+        Assert.InRange(Unit("knight").ReviveTime - TimeUtils.UnixTimeNowMilliseconds(), 9000, 10000);
+        Actions.ReviveUnit("knight", Ok);
+        Assert.Equal(150, Unit("knight").HP);
+        Assert.Equal(0, Unit("knight").ReviveTime);
+        Assert.Equal(new[] { "knight False", "knight False", "knight False", "knight True" }, revived);
+        Refused(() => Assert.Throws<UnitNotFoundException>(() => Actions.SetUnitHP("mage", 1, Ok)));
+    }
+
+    [Fact]
+    public void RecoveringHealsEveryUnitAndEndsItsKnockOut()
+    {
+        Actions.SetUnitHP("knight", 10, Ok);
+        Actions.KnockOutUnit("archer", Ok);
+        Actions.RecoverUnitsHP(new List<string> { "knight", "archer" }, Ok);
+
+        Assert.Equal(150, Unit("knight").HP);
+        Assert.Equal(90, Unit("archer").HP);
+        Assert.Equal(0, ServerPlayer.Team.Units[1].ReviveTime);
+    }
+
+    [Fact]
+    public void AnEvolutionLastsTheArtifactDurationUntilItExpires()
+    {
+        Actions.EvolveUnit("archer", 2, Ok);
+
+        var artifact = Unit("archer").Artifact;
+        Assert.Equal(2, artifact.Level);
+        Assert.Equal(90000, artifact.EndTime - artifact.StartTime);
+        Assert.Equal(2f * 15f, Session.Helper.ComputeUnitAttack(Unit("archer"), Idle.Data.FightType.Normal, true));
+        Actions.ExpireUnitEvolution("archer", Ok);
+        Assert.Null(Unit("archer").Artifact);
+        Assert.Null(ServerPlayer.Team.Units[1].Artifact);
+    }
+
+    [Fact]
+    public void ReturningFromIdlePaysTheFightsWonMeanwhileAndAnswersTheReward()
+    {
+        ReturnFromIdleResponse response = null;
+        Actions.ReturnFromIdle(10 * 60 * 1000, x => response = x);
+
+        Assert.True(response.Reward.FightsJumped > 0);
+        Assert.True(response.Reward.Resources.Gold > 0);
+        Assert.Equal(response.Reward.FightsJumped, Client.Progress.Fight);
+        Assert.Equal(response.Reward.FightsJumped, ServerPlayer.Progress.MaxFight);
+        Assert.Equal(2 + response.Reward.Resources.Fire, Client.Account.Resources.Fire);
+        Gold(response.Reward.Resources.Gold);
+    }
+
+    [Fact]
+    public void AnswersEchoTheRequestNumberWithLiveBlocksAndAnUnknownRequestIsNotSupported()
+    {
+        ServerResponse response = null;
+        Server.ReceiveRequest(new AddCoinsRequest(1) { Number = 7 }, x => response = x);
+
+        Assert.Equal(ResponseCode.Ok, response.Code);
+        Assert.Equal(7, response.ActionReq.Number);
+        Assert.Same(ServerPlayer.Account, response.Data["Account"]);
+        Assert.Throws<RequestNotSupported>(() => Server.ReceiveRequest(new UnknownRequest(), x => { }));
+    }
+
+    [Fact]
+    public void QuitSavesThePlayerAndTheSuspendTimeAndARestartLoadsThem()
+    {
+        Actions.AddCoins(200, Ok);
+        Actions.UnlockUnit("mage", Ok);
+        Actions.LevelUpUnit("knight", Ok);
+        Actions.SetFightCheat(6, Ok);
+        Engine.Quit();
+
+        Assert.Equal(40, SavedPlayer.Account.Resources.Gold);
+        Assert.InRange(TimeUtils.UnixTimeNowMilliseconds() - long.Parse(PlayerPrefs.GetString("suspendTime")), 0, 5000);
+        using (var again = new GameRun(data: run.Data))
+        {
+            again.Until(() => Engine.ActiveScene == "menu" && again.Shows("PlayButton"));
+            Assert.Equal(40, Client.Account.Resources.Gold);
+            Assert.Equal(new[] { "knight", "archer", "mage" }, Client.Team.Units.Select(x => x.Id));
+            Assert.Equal(1, Unit("knight").SubLevel);
+            Assert.Equal(6, Client.Progress.Fight);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void ResetAfterAPauseForgetsThePlayerAndStartsANewOne()
+    {
+        Actions.AddCoins(200, Ok);
+        Actions.UnlockUnit("mage", Ok);
+        Actions.SetFightCheat(6, Ok);
+        Root.Instance.Services.Resolve<IPrefs>().Save("tutorial", "step");
+        Engine.Pause(true);
+        Assert.Equal(6, SavedPlayer.Progress.Fight);
+        Assert.True(PlayerPrefs.HasKey("suspendTime"));
+        Engine.Pause(false);
+
+        Root.Instance.Reset();
+        Assert.False(PlayerPrefs.HasKey("suspendTime") || PlayerPrefs.HasKey("tutorial"));
+        run.Until(() => PlayerPrefs.HasKey("player"));
+        run.Seconds(4f);
+
+        Assert.Equal(0, Client.Account.Resources.Gold);
+        Assert.Equal(2, Client.Account.Resources.Fire);
+        Assert.Equal(new[] { "knight", "archer" }, Client.Team.Units.Select(x => x.Id));
+        Assert.Equal(0, SavedPlayer.Progress.Fight);
+        Assert.True(run.Shows("PlayButton"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    private class UnknownRequest : ActionRequest
+    {
+    }
+}
