@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Idle;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +56,36 @@ public sealed class GameRun : IDisposable
         Until(() => Shows("agreeButton"));
         Click("agreeButton");
         Until(() => Engine.ActiveScene == "menu" && Shows("PlayButton"));
+    }
+
+    public static GameRun InBattle(Action<JObject> player = null, Action<JObject> world = null)
+    {
+        var data = Directory.CreateTempSubdirectory("slider").FullName;
+        var shipped = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "World.json")));
+        world?.Invoke(shipped);
+        File.WriteAllText(Path.Combine(data, "World.json"), shipped.ToString());
+        var prefs = new JObject { ["agreedtermsofuse"] = 1, ["tutorial"] = "Finished", ["lastchangelogshown"] = shipped["WorldInfo"]["Version"] };
+        File.WriteAllText(Path.Combine(data, "prefs.json"), prefs.ToString());
+
+        if (player != null)
+        {
+            using (var first = new GameRun(data: data))
+            {
+                first.Until(() => Engine.ActiveScene == "menu");
+            }
+
+            prefs = JObject.Parse(File.ReadAllText(Path.Combine(data, "prefs.json")));
+            var saved = JObject.Parse((string)prefs["player"]);
+            player(saved);
+            prefs["player"] = saved.ToString();
+            File.WriteAllText(Path.Combine(data, "prefs.json"), prefs.ToString());
+        }
+
+        var run = new GameRun(data: data);
+        run.Until(() => Engine.ActiveScene == "menu" && run.Shows("PlayButton"));
+        run.Click("PlayButton");
+        run.Until(() => UnityEngine.Object.FindObjectOfType<BattleState>()?.Battle != null && !run.Shows("loading"));
+        return run;
     }
 
     public void Dispose()

@@ -80,10 +80,10 @@ public class ServerTests : IDisposable
     public void AFreshStartCreatesTheSavedPlayerFromTheWorldAndStartGameKeepsIt()
     {
         var world = Session.World;
-        Assert.Equal(new[] { "knight", "archer" }, Client.Team.Units.Select(x => x.Id));
+        Assert.Equal(world.DefaultTeam.Select(x => x.Id), SavedPlayer.Team.Units.Select(x => x.Id));
         Assert.All(Client.Team.Units, x => Assert.Equal(Session.Helper.ComputeUnitTotalHp(x), x.HP));
-        Assert.Equal(world.InitialResources.Fire, Client.Account.Resources.Fire);
-        Assert.Equal(2, SavedPlayer.Account.Resources.Air);
+        Assert.Equal(world.InitialResources.ToString(), Client.Account.Resources.ToString());
+        Assert.Equal("fire:2 air:2", SavedPlayer.Account.Resources.ToString());
         Assert.Equal(0, SavedPlayer.Progress.Fight);
 
         Actions.AddCoins(5, Ok);
@@ -354,7 +354,7 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void ResetAfterAPauseForgetsThePlayerAndStartsANewOne()
+    public void ResetAfterAPauseStartsANewPlayerThoughPausedAgainWhileStarting()
     {
         Actions.AddCoins(200, Ok);
         Actions.UnlockUnit("mage", Ok);
@@ -366,7 +366,9 @@ public class ServerTests : IDisposable
         Engine.Pause(false);
 
         Root.Instance.Reset();
-        Assert.False(PlayerPrefs.HasKey("suspendTime") || PlayerPrefs.HasKey("tutorial"));
+        Assert.False(PlayerPrefs.HasKey("player") || PlayerPrefs.HasKey("suspendTime") || PlayerPrefs.HasKey("tutorial"));
+        Engine.Pause(true);
+        Engine.Pause(false);
         run.Until(() => PlayerPrefs.HasKey("player"));
         run.Seconds(4f);
 
