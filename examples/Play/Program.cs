@@ -74,7 +74,14 @@ public static class Program
 
             if (commands.TryTake(out var command))
             {
-                waitUntil = now + Run(command);
+                try
+                {
+                    waitUntil = now + Run(command);
+                }
+                catch (FormatException)
+                {
+                    Console.WriteLine("not a number: " + command.Trim());
+                }
             }
         }
 
