@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using UnityEngine;
 
 namespace Brivabex
 {
@@ -8,18 +7,7 @@ namespace Brivabex
     {
         public static IEnumerator Iterate(double from, double to, float time, Action<double> onChanged)
         {
-            var startTime = Time.time;
-            var dir = to - from;
-
-            while (true)
-            {
-                var timeFraction = Mathf.Min(1, (Time.time - startTime) / time);
-                onChanged(from + dir * timeFraction);
-
-                if (timeFraction >= 1) break;
-
-                yield return 0;
-            }
+            return VisualUtils.Iterate((float)from, (float)to, time, value => onChanged(value));
         }
     }
 }

@@ -97,7 +97,7 @@ namespace UnityEngine
             GameObject target = null;
             foreach (var go in World.Walk())
             {
-                if (go.name == name && go.activeInHierarchy && HasEnabledCollider(go))
+                if (Named(go, name) && go.activeInHierarchy && HasEnabledCollider(go))
                 {
                     target = go;
                 }
@@ -121,7 +121,7 @@ namespace UnityEngine
             Selectable target = null;
             foreach (var go in World.Walk())
             {
-                if (go.name != name || !go.activeInHierarchy || Hidden(go))
+                if (!Named(go, name) || !go.activeInHierarchy || Hidden(go))
                 {
                     continue;
                 }
@@ -260,15 +260,45 @@ namespace UnityEngine
             return false;
         }
 
+        private static bool Named(GameObject go, string name)
+        {
+            return go.name == name || ("/" + PathOf(go)).EndsWith("/" + name, StringComparison.Ordinal);
+        }
+
         private static string PathOf(GameObject go)
         {
-            string path = go.name;
+            string path = NameOf(go.transformValue);
             for (var t = go.transformValue.parentValue; t != null; t = t.parentValue)
             {
-                path = t.gameObjectValue.name + "/" + path;
+                path = NameOf(t) + "/" + path;
             }
 
             return path;
+        }
+
+        private static string NameOf(Transform transform)
+        {
+            var name = transform.gameObjectValue.name;
+            if (transform.parentValue == null)
+            {
+                return name;
+            }
+
+            int same = 0;
+            int index = 0;
+            foreach (var sibling in transform.parentValue.children)
+            {
+                if (sibling.gameObjectValue.name == name)
+                {
+                    same++;
+                    if (sibling == transform)
+                    {
+                        index = same;
+                    }
+                }
+            }
+
+            return same > 1 ? name + "#" + index : name;
         }
 
         private static string OneLine(string text)
