@@ -42,9 +42,9 @@ public class UnitPanelTests
         Assert.Equal(ClickResult.Clicked, Engine.Click(name));
     }
 
-    private static int Count(string text)
+    private static int Count(string item, string text)
     {
-        return Engine.Look().Count(x => x.Contains(text));
+        return Engine.Look().Count(x => x.Contains(item + "(Clone)") && x.EndsWith("/" + text));
     }
 
     [Fact]
@@ -54,7 +54,7 @@ public class UnitPanelTests
         {
             Assert.True(run.Shows("hireButton/notification/notificationContainer: !"));
             Open(run, "hireButton", "hireManagement");
-            Assert.Equal(2, Count("HireItem(Clone)/armyCountText: 1"));
+            Assert.Equal(2, Count("HireItem", "armyCountText: 1"));
             Assert.True(run.Shows("hireManagement/resources/air/value: 4"));
 
             var gold = Gold;
@@ -62,7 +62,7 @@ public class UnitPanelTests
             Assert.Equal(2, Unit("archer").Army);
             Assert.Equal(gold - 100, Gold);
             Assert.Equal(0, Player.Account.Resources.Air);
-            Assert.True(run.Shows("HireItem(Clone)/armyCountText: 2"));
+            Assert.True(Count("HireItem", "armyCountText: 2") > 0);
             Assert.True(run.Shows("hireManagement/resources/air/value: 0"));
             run.Until(() => run.Shows("archer/Poi/ui/UnitUi(Clone)/unitsCountContainer/unitsCountText: 2x"));
             Assert.False(run.Shows("hireButton/notification/notificationContainer"));
@@ -87,7 +87,7 @@ public class UnitPanelTests
         {
             Assert.True(run.Shows("unitsButton/notification/notificationContainer: !"));
             Open(run, "unitsButton", "unitManagement");
-            Assert.Equal(2, Count("UnitItem(Clone)/levelUpButton [button]"));
+            Assert.Equal(2, Count("UnitItem", "levelUpButton [button]"));
 
             for (var step = 1; step <= 4; step++)
             {
@@ -98,7 +98,7 @@ public class UnitPanelTests
             }
 
             Assert.Equal(2, Unit("archer").Level);
-            Assert.True(run.Shows("UnitItem(Clone)/levelText: 2"));
+            Assert.True(Count("UnitItem", "levelText: 2") > 0);
 
             Press("batch10");
             Assert.True(run.Shows("batch10/Selected: *"));
@@ -118,7 +118,7 @@ public class UnitPanelTests
         using (var run = Battle(gold: 1000))
         {
             Open(run, "unitsButton", "unitManagement");
-            Assert.True(run.Shows("UnitItem(Clone)/notification/notificationContainer: !"));
+            Assert.True(Count("UnitItem", "notification/notificationContainer: !") > 0);
             Assert.True(run.Shows("upgradeName: LONGBOW"));
             Assert.True(run.Shows("upgradeName: LUCKY SLIDER"));
 
@@ -160,7 +160,7 @@ public class UnitPanelTests
             Press("unlockButton");
             Assert.Equal(gold - 150, Gold);
             Assert.Equal(new[] { "knight", "archer", "mage" }, Player.Team.Units.Select(x => x.Id));
-            Assert.True(run.Shows("UnitItem(Clone)/unitNameText: MAGE"));
+            Assert.True(Count("UnitItem", "unitNameText: MAGE") > 0);
             Assert.False(run.Shows("unlockItem"));
 
             run.Until(() => run.Shows("Slot2/mage/Poi/ui/UnitUi(Clone)/unitsCountContainer/unitsCountText: 1x"));
