@@ -12,6 +12,10 @@ public static partial class Tables
         var tools = Engine.Declare("Canvas/Tutorial", typeof(TutorialManager), typeof(Tools), typeof(TutorialStepProcessor),
             typeof(TriggerFactory), typeof(ActionFactory), typeof(ConditionFactory)).GetComponent<Tools>();
         var dialog = Engine.Declare("Canvas/Tutorial/Dialog", typeof(WizardDialog), typeof(Animator)).GetComponent<WizardDialog>();
+        dialog.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController("Hidden")
+            .Move(RuntimeAnimatorController.AnyState, "Show", "Shown")
+            .Move(RuntimeAnimatorController.AnyState, "Hide", "Hidden")
+            .SetActive("Shown", "root", true);
         var root = Engine.Declare("Canvas/Tutorial/Dialog/root");
         Engine.Set(dialog, "root", root);
         Engine.Set(dialog, "wizards", new List<Image>
@@ -43,5 +47,11 @@ public static partial class Tables
         Engine.Declare("Canvas/Tutorial/touchBlockLayer", typeof(CmButton)).SetActive(false);
         Engine.Declare("Canvas/Tutorial/arrow", typeof(Canvas), typeof(TutorialArrow)).SetActive(false);
         Engine.Set(tools, "arrow", Engine.Declare("Canvas/Tutorial/arrow"));
+        Engine.Set(tools, "registeredObjects", new List<GameObject>
+        {
+            Engine.Declare("Canvas/GameUi/hireButton"),
+            Engine.Declare("Canvas/GameUi/fightBossContainer/fightBossButton")
+        });
+        root.SetActive(false);
     }
 }

@@ -163,6 +163,11 @@ namespace UnityEngine
                 return;
             }
 
+            foreach (var activation in entry.activations)
+            {
+                gameObjectValue.transformValue.Find(activation.Key)?.gameObjectValue.SetActive(activation.Value);
+            }
+
             foreach (var animationEvent in entry.events)
             {
                 SendEvent(animationEvent.Key, animationEvent.Value);

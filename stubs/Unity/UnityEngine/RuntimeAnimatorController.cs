@@ -64,6 +64,12 @@ namespace UnityEngine
             return this;
         }
 
+        public RuntimeAnimatorController SetActive(string state, string path, bool active)
+        {
+            StateNamed(state).activations.Add(new KeyValuePair<string, bool>(path, active));
+            return this;
+        }
+
         internal ControllerState StateNamed(string state)
         {
             if (!states.TryGetValue(state, out var entry))

@@ -9,6 +9,7 @@ namespace UnityEngine
         internal readonly string name;
         internal readonly List<Type> behaviours = new List<Type>();
         internal readonly List<KeyValuePair<string, string>> events = new List<KeyValuePair<string, string>>();
+        internal readonly List<KeyValuePair<string, bool>> activations = new List<KeyValuePair<string, bool>>();
         internal float length = 1f;
         internal float exitAfter = -1f;
         internal string exitTo;

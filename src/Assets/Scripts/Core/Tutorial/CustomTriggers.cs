@@ -126,14 +126,22 @@ namespace Idle.Tutorial
         protected override void Register()
         {
             this.Tools.FindRequiredComponent<TutorialManager>().StepFinished += this.HandlePreviousStepFinished;
+            this.state = this.Tools.FindRequiredComponent<BattleState>();
+            this.state.Battle.Actions.BattleStarted += this.HandleBattleStarted;
         }
 
         protected override void Unregister()
         {
             this.Tools.FindRequiredComponent<TutorialManager>().StepFinished -= this.HandlePreviousStepFinished;
+            this.state.Battle.Actions.BattleStarted -= this.HandleBattleStarted;
         }
 
         private void HandlePreviousStepFinished(string stepName)
+        {
+            this.HandleTrigger();
+        }
+
+        private void HandleBattleStarted(BattleStartedArgs args)
         {
             this.HandleTrigger();
         }

@@ -1,0 +1,173 @@
+using System;
+using System.IO;
+using Idle;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+    [Fact]
+    public void ANewPlayerGoesThroughTheStepsInOrderAndEachFinishedStepIsSaved()
+    {
+        using (var run = Battle(null))
+        {
+            Assert.False(PlayerPrefs.HasKey("tutorial"));
+            run.Until(() => run.Shows("WELCOME, COMMANDER"));
+            Assert.False(Engine.Tap("knight"));
+            Tap(run, "WELCOME, COMMANDER");
+            run.Until(() => PlayerPrefs.HasKey("tutorial"));
+            Assert.Equal("Swipe", Step());
+
+            run.Until(() => run.Shows("SWIPE ACROSS THE SLIDER"));
+            SwipeUntil(run, () => Step() == "Artifact");
+
+            run.Until(() => run.Shows("TAP THE KNIGHT"));
+            Assert.True(Engine.Tap("archer"));
+            run.Seconds(1f);
+            Assert.Equal("Artifact", Step());
+            Assert.True(Engine.Tap("knight"));
+            run.Until(() => run.Shows("STOP THE SLIDER ON THE KNIGHT'S ARTIFACT"));
+            SwipeUntil(run, () => Step() == "Boss");
+
+            Assert.True(Root.Instance.Session.Player.Progress.Fight < 3);
+            run.Until(() => run.Shows("A BOSS!"), 60f);
+            Assert.Equal(3, Root.Instance.Session.Player.Progress.Fight);
+            Assert.DoesNotContain(Engine.Errors, x => x.Contains("Tutorial"));
+        }
+    }
+
+    [Fact]
+    public void ATriggerWaitsForALevelUpThatCanBeBoughtAndAConditionWaitsForItsButton()
+    {
+        using (var run = Battle("LevelUp"))
+        {
+            run.Seconds(2f);
+            Assert.True(Root.Instance.Session.Player.Account.Resources.Gold < 40);
+            Assert.DoesNotContain(Engine.Look(), x => x.Contains("Tutorial/"));
+            Tap(run, "LEVEL-UPS ARE BOUGHT IN THE UNITS PANEL");
+            Assert.True(Root.Instance.Session.Player.Account.Resources.Gold >= 40);
+
+            run.Until(() => run.Shows("OPEN THE HIRE PANEL"));
+            run.Seconds(1f);
+            run.Click("statsButton");
+            run.Seconds(1f);
+            Assert.True(run.Shows("OPEN THE HIRE PANEL"));
+            run.Click("hireButton");
+            run.Until(() => run.Shows("HIRE MORE OF EACH HERO"));
+        }
+    }
+
+    [Fact]
+    public void QuittingResumesAtTheSavedStepAFinishedTutorialStaysFinishedAndTheResetStartsItAgain()
+    {
+        using (var run = Battle(null))
+        {
+            Tap(run, "WELCOME, COMMANDER");
+            run.Until(() => run.Shows("SWIPE ACROSS THE SLIDER"));
+            Engine.Quit();
+
+            using (var again = Enter(new GameRun(data: run.Data)))
+            {
+                again.Until(() => again.Shows("SWIPE ACROSS THE SLIDER"));
+                Assert.False(again.Shows("WELCOME, COMMANDER"));
+            }
+        }
+
+        using (var run = Battle("BossLost", x =>
+        {
+            x["Progress"]["Fight"] = 3;
+            x["Account"]["Resources"]["Gold"] = 100;
+        }))
+        {
+            run.Until(() => run.Shows("leaveFightButton [button]"));
+            run.Click("leaveFightButton");
+            Tap(run, "THE BOSS WAS TOO STRONG");
+            run.Until(() => run.Shows("CHALLENGE THE BOSS"));
+            run.Seconds(1f);
+            run.Click("fightBossButton");
+            run.Until(() => Step() == "Finished");
+            Engine.Quit();
+
+            using (var again = Enter(new GameRun(data: run.Data)))
+            {
+                again.Seconds(5f);
+                Assert.DoesNotContain(Engine.Look(), x => x.Contains("Tutorial/"));
+
+                Root.Instance.Reset();
+                Enter(again);
+                Assert.False(PlayerPrefs.HasKey("tutorial"));
+                again.Until(() => again.Shows("WELCOME, COMMANDER"));
+            }
+        }
+    }
+
+    [Fact]
+    public void AnUnknownStepNameInPrefsLeavesTheTutorialOutAndTheBattleRuns()
+    {
+        using (var run = Battle("NoSuchStep"))
+        {
+            run.Until(() => run.Shows("killedText: 3/3"));
+            Assert.DoesNotContain(Engine.Look(), x => x.Contains("Tutorial/"));
+            Assert.Equal("NoSuchStep", Step());
+        }
+    }
+
+    private static GameRun Battle(string step, Action<JObject> player = null)
+    {
+        var data = Directory.CreateTempSubdirectory("slider").FullName;
+        var world = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "World.json")));
+        var prefs = new JObject { ["agreedtermsofuse"] = 1, ["lastchangelogshown"] = world["WorldInfo"]["Version"] };
+        if (step != null)
+        {
+            prefs["tutorial"] = step;
+        }
+
+        File.WriteAllText(Path.Combine(data, "prefs.json"), prefs.ToString());
+
+        if (player != null)
+        {
+            using (var first = new GameRun(data: data))
+            {
+                first.Until(() => Engine.ActiveScene == "menu");
+            }
+
+            prefs = JObject.Parse(File.ReadAllText(Path.Combine(data, "prefs.json")));
+            var saved = JObject.Parse((string)prefs["player"]);
+            player(saved);
+            prefs["player"] = saved.ToString();
+            File.WriteAllText(Path.Combine(data, "prefs.json"), prefs.ToString());
+        }
+
+        return Enter(new GameRun(data: data));
+    }
+
+    private static GameRun Enter(GameRun run)
+    {
+        run.Until(() => Engine.ActiveScene == "menu" && run.Shows("PlayButton"));
+        run.Click("PlayButton");
+        run.Until(() => UnityEngine.Object.FindObjectOfType<BattleState>()?.Battle != null && !run.Shows("loading"));
+        return run;
+    }
+
+    private static void Tap(GameRun run, string text)
+    {
+        run.Until(() => run.Shows(text) && run.Shows("touchBlockLayer [button]"));
+        run.Click("touchBlockLayer");
+    }
+
+    private static void SwipeUntil(GameRun run, Func<bool> done)
+    {
+        for (var dx = 80f; !done(); dx += 10f)
+        {
+            Assert.True(dx < 400f, "no swipe hit");
+            Engine.Swipe(dx);
+            run.Seconds(1.5f);
+        }
+    }
+
+    private static string Step()
+    {
+        return PlayerPrefs.GetString("tutorial");
+    }
+}
