@@ -58,13 +58,18 @@ public sealed class GameRun : IDisposable
         Until(() => Engine.ActiveScene == "menu" && Shows("PlayButton"));
     }
 
-    public static GameRun InBattle(Action<JObject> player = null, Action<JObject> world = null)
+    public static GameRun InBattle(Action<JObject> player = null, Action<JObject> world = null, string tutorial = "Finished")
     {
         var data = Directory.CreateTempSubdirectory("slider").FullName;
         var shipped = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "World.json")));
         world?.Invoke(shipped);
         File.WriteAllText(Path.Combine(data, "World.json"), shipped.ToString());
-        var prefs = new JObject { ["agreedtermsofuse"] = 1, ["tutorial"] = "Finished", ["lastchangelogshown"] = shipped["WorldInfo"]["Version"] };
+        var prefs = new JObject { ["agreedtermsofuse"] = 1, ["lastchangelogshown"] = shipped["WorldInfo"]["Version"] };
+        if (tutorial != null)
+        {
+            prefs["tutorial"] = tutorial;
+        }
+
         File.WriteAllText(Path.Combine(data, "prefs.json"), prefs.ToString());
 
         if (player != null)
@@ -81,11 +86,15 @@ public sealed class GameRun : IDisposable
             File.WriteAllText(Path.Combine(data, "prefs.json"), prefs.ToString());
         }
 
-        var run = new GameRun(data: data);
-        run.Until(() => Engine.ActiveScene == "menu" && run.Shows("PlayButton"));
-        run.Click("PlayButton");
-        run.Until(() => UnityEngine.Object.FindObjectOfType<BattleState>()?.Battle != null && !run.Shows("loading"));
-        return run;
+        return new GameRun(data: data).ToBattle();
+    }
+
+    public GameRun ToBattle()
+    {
+        Until(() => Engine.ActiveScene == "menu" && Shows("PlayButton"));
+        Click("PlayButton");
+        Until(() => UnityEngine.Object.FindObjectOfType<BattleState>()?.Battle != null && !Shows("loading"));
+        return this;
     }
 
     public void Dispose()

@@ -10,7 +10,7 @@ public class TutorialTests
     [Fact]
     public void ANewPlayerGoesThroughTheStepsInOrderAndEachFinishedStepIsSaved()
     {
-        using (var run = Battle(null))
+        using (var run = GameRun.InBattle(tutorial: null))
         {
             Assert.False(PlayerPrefs.HasKey("tutorial"));
             run.Until(() => run.Shows("WELCOME, COMMANDER"));
@@ -40,7 +40,7 @@ public class TutorialTests
     [Fact]
     public void ATriggerWaitsForALevelUpThatCanBeBoughtAndAConditionWaitsForItsButton()
     {
-        using (var run = Battle("LevelUp"))
+        using (var run = GameRun.InBattle(tutorial: "LevelUp"))
         {
             run.Seconds(2f);
             Assert.True(Root.Instance.Session.Player.Account.Resources.Gold < 40);
@@ -61,20 +61,20 @@ public class TutorialTests
     [Fact]
     public void QuittingResumesAtTheSavedStepAFinishedTutorialStaysFinishedAndTheResetStartsItAgain()
     {
-        using (var run = Battle(null))
+        using (var run = GameRun.InBattle(tutorial: null))
         {
             Tap(run, "WELCOME, COMMANDER");
             run.Until(() => run.Shows("SWIPE ACROSS THE SLIDER"));
             Engine.Quit();
 
-            using (var again = Enter(new GameRun(data: run.Data)))
+            using (var again = new GameRun(data: run.Data).ToBattle())
             {
                 again.Until(() => again.Shows("SWIPE ACROSS THE SLIDER"));
                 Assert.False(again.Shows("WELCOME, COMMANDER"));
             }
         }
 
-        using (var run = Battle("BossLost", x =>
+        using (var run = GameRun.InBattle(tutorial: "BossLost", player: x =>
         {
             x["Progress"]["Fight"] = 3;
             x["Account"]["Resources"]["Gold"] = 100;
@@ -89,13 +89,13 @@ public class TutorialTests
             run.Until(() => Step() == "Finished");
             Engine.Quit();
 
-            using (var again = Enter(new GameRun(data: run.Data)))
+            using (var again = new GameRun(data: run.Data).ToBattle())
             {
                 again.Seconds(5f);
                 Assert.DoesNotContain(Engine.Look(), x => x.Contains("Tutorial/"));
 
                 Root.Instance.Reset();
-                Enter(again);
+                again.ToBattle();
                 Assert.False(PlayerPrefs.HasKey("tutorial"));
                 again.Until(() => again.Shows("WELCOME, COMMANDER"));
             }
@@ -105,49 +105,12 @@ public class TutorialTests
     [Fact]
     public void AnUnknownStepNameInPrefsLeavesTheTutorialOutAndTheBattleRuns()
     {
-        using (var run = Battle("NoSuchStep"))
+        using (var run = GameRun.InBattle(tutorial: "NoSuchStep"))
         {
             run.Until(() => run.Shows("killedText: 3/3"));
             Assert.DoesNotContain(Engine.Look(), x => x.Contains("Tutorial/"));
             Assert.Equal("NoSuchStep", Step());
         }
-    }
-
-    private static GameRun Battle(string step, Action<JObject> player = null)
-    {
-        var data = Directory.CreateTempSubdirectory("slider").FullName;
-        var world = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "World.json")));
-        var prefs = new JObject { ["agreedtermsofuse"] = 1, ["lastchangelogshown"] = world["WorldInfo"]["Version"] };
-        if (step != null)
-        {
-            prefs["tutorial"] = step;
-        }
-
-        File.WriteAllText(Path.Combine(data, "prefs.json"), prefs.ToString());
-
-        if (player != null)
-        {
-            using (var first = new GameRun(data: data))
-            {
-                first.Until(() => Engine.ActiveScene == "menu");
-            }
-
-            prefs = JObject.Parse(File.ReadAllText(Path.Combine(data, "prefs.json")));
-            var saved = JObject.Parse((string)prefs["player"]);
-            player(saved);
-            prefs["player"] = saved.ToString();
-            File.WriteAllText(Path.Combine(data, "prefs.json"), prefs.ToString());
-        }
-
-        return Enter(new GameRun(data: data));
-    }
-
-    private static GameRun Enter(GameRun run)
-    {
-        run.Until(() => Engine.ActiveScene == "menu" && run.Shows("PlayButton"));
-        run.Click("PlayButton");
-        run.Until(() => UnityEngine.Object.FindObjectOfType<BattleState>()?.Battle != null && !run.Shows("loading"));
-        return run;
     }
 
     private static void Tap(GameRun run, string text)
