@@ -26,11 +26,6 @@ namespace Brivabex
             Switch(next);
         }
 
-        public void Restart()
-        {
-            Switch(EntryState);
-        }
-
         protected override void StartMe()
         {
             if (current == null && EntryState != null)

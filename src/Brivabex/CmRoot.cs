@@ -31,7 +31,8 @@ namespace Brivabex
         public void Reset()
         {
             ApplicationReset?.Invoke();
-            States.Restart();
+            Destroy(gameObject);
+            SceneManager.LoadScene(0);
         }
 
         public static void LoadScene(string name)

@@ -5,6 +5,5 @@ namespace Brivabex
         IAppState EntryState { get; set; }
         void AddTransition(IAppState from, string trigger, IAppState to);
         void Trigger(string trigger);
-        void Restart();
     }
 }

@@ -37,12 +37,11 @@ public class FrameworkTests : IDisposable
         states.Trigger("game");
         Engine.Step(0.1f);
         states.Trigger("menu");
-        states.Restart();
 
         Assert.Equal(new[]
         {
             "boot.Enter", "boot.UpdateLoop", "boot.UpdateLoop", "boot.Exit", "game.Enter", "game.Exit", "game.Enter",
-            "game.UpdateLoop", "game.Exit", "boot.Enter"
+            "game.UpdateLoop"
         }, log);
         Assert.Contains(Engine.Errors, x => x.Contains("No transition menu"));
     }

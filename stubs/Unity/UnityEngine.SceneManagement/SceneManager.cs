@@ -1,4 +1,4 @@
-// Stand-in for Unity: loads a scene from the host's scene table at the end of the frame.
+// Stand-in for Unity: loads a scene from the host's scene table at the end of the frame; build index 0 is the first scene loaded.
 namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
@@ -6,6 +6,11 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             Builds.RequestScene(sceneName);
+        }
+
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            Builds.RequestScene(sceneBuildIndex == 0 ? Builds.FirstScene : null);
         }
     }
 }

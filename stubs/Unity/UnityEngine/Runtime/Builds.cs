@@ -14,6 +14,8 @@ namespace UnityEngine
 
         internal static string ActiveScene { get; private set; } = "";
 
+        internal static string FirstScene { get; private set; }
+
         internal static BuildContext Context
         {
             get { return Contexts.Count > 0 ? Contexts[Contexts.Count - 1] : null; }
@@ -71,6 +73,7 @@ namespace UnityEngine
 
             World.FlushDestroys();
             ActiveScene = name;
+            FirstScene = FirstScene ?? name;
             var context = new BuildContext(false);
             Contexts.Add(context);
             sceneDepth++;
@@ -267,6 +270,7 @@ namespace UnityEngine
             sceneDepth = 0;
             pendingScene = null;
             ActiveScene = "";
+            FirstScene = null;
         }
     }
 }
