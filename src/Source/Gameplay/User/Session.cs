@@ -39,20 +39,19 @@ namespace Idle.User
         {
             if (paused)
             {
-                this.localServer?.Save();
+                this.localServer.Save();
                 this.Idler.StartIdle();
             }
         }
 
         public void HandleApplicationQuit()
         {
-            this.localServer?.Save();
+            this.localServer.Save();
             this.Idler.StartIdle();
         }
 
         public void HandleApplicationReset()
         {
-            this.localServer = null;
             Root.Instance.Services.Resolve<IPrefs>().DeleteKey("player");
             Root.Instance.Services.Resolve<IPrefs>().DeleteKey("suspendTime");
             Root.Instance.Services.Resolve<IPrefs>().DeleteKey("tutorial");
