@@ -152,12 +152,12 @@ public static partial class Tables
         PrefabComponent(root.GetComponent<ArtifactSingleSelectorComponent>(), "ArtifactSingleSelector");
         var evolution = UnityEngine.Resources.Load<GameObject>("Prefabs/Units/Evolution");
         Engine.Set(root.GetComponent<EvolveComponent>(), "evolutions", new List<GameObject> { evolution, evolution, evolution });
-        root.GetComponent<AttackComponent>().Attack = name == "Archer" ? AttackComponent.AttackType.Ranged : AttackComponent.AttackType.Melee;
+        root.GetComponent<AttackComponent>().Attack = AttackComponent.AttackType.Ground;
     }
 
     private static void Enemy(string name)
     {
-        Unit(name, typeof(SortingGroup));
+        Unit(name, typeof(SortingGroup)).GetComponent<AttackComponent>().Attack = AttackComponent.AttackType.Spear;
     }
 
     private static GameObject Unit(string name, params Type[] components)
@@ -165,6 +165,10 @@ public static partial class Tables
         var types = new List<Type> { typeof(Visual), typeof(Animator), typeof(BoxCollider2D), typeof(AttackComponent) };
         types.AddRange(components);
         var root = Engine.Declare(name, types.ToArray());
+        root.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController("Idle")
+            .Move(RuntimeAnimatorController.AnyState, "Attack", "Attack")
+            .After("Attack", 0.5f, "Idle")
+            .Event("Attack", "StartEffect", "Attack", 0.2f);
 
         PrefabComponent(root.GetComponent<AttackComponent>(), "AttackComponent");
         Engine.Declare(name + "/Unit-Container", typeof(SpriteRenderer));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Idle;
@@ -9,9 +10,17 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests
+public class BattleTests : IDisposable
 {
     private static readonly int[] SwipeToSegment = { 80, 140, 185, 230, 400 };
+
+    private readonly TextWriter console = Console.Out;
+    private readonly StringWriter output = new StringWriter();
+
+    public BattleTests()
+    {
+        Console.SetOut(output);
+    }
 
     private static Player Player
     {
@@ -29,10 +38,12 @@ public class BattleTests
         using (var run = GameRun.InBattle())
         {
             run.Until(() => run.Shows("killedText: 1/"));
+            run.Until(() => GameObject.Find("groundAttackEffect(Clone)") != null && GameObject.Find("spearAttackEffect(Clone)") != null);
             run.Until(() => Player.Progress.Fight == 2);
 
             Assert.True(Player.Account.Resources.Gold > 0);
             Assert.Contains(Engine.Look(), x => x.EndsWith("coinsText: " + Player.Account.Resources.Gold));
+            Assert.Contains("[sound] UnitAttack_knight", output.ToString());
             Assert.Empty(Engine.Errors);
         }
     }
@@ -83,10 +94,15 @@ public class BattleTests
     [Fact]
     public void ATappedUnitEvolvesFromItsArtifactHitsUntilTheEvolutionExpires()
     {
-        using (var run = GameRun.InBattle(world: world => world["Artifacts"]["knight"]["Duration"] = 2))
+        using (var run = GameRun.InBattle(
+            player => player["Team"]["Units"][1]["Artifact"] = new JObject { ["ArtifactId"] = "archer", ["Level"] = 3, ["EndTime"] = 4102444800000 },
+            world => world["Artifacts"]["knight"]["Duration"] = 2))
         {
+            Assert.True(Engine.Tap("archer"));
             Assert.True(Engine.Tap("knight"));
             run.Seconds(0.2f);
+            Assert.DoesNotContain("UnitSelected_archer", output.ToString());
+            Assert.Contains("[sound] UnitSelected_knight", output.ToString());
 
             for (var hits = 0; hits < 3; hits++)
             {
@@ -149,6 +165,11 @@ public class BattleTests
             Assert.Equal(19, Player.Progress.Fight);
             Assert.Empty(Engine.Errors);
         }
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
     }
 
     private static int ArtifactSegment()

@@ -1,4 +1,4 @@
-// Stand-in for Unity: plays the host's controller table: triggers move between states and call the state behaviours.
+// Stand-in for Unity: plays the host's controller table: triggers move between states, call the state behaviours and send the states' animation events.
 using System;
 using System.Collections.Generic;
 
@@ -91,7 +91,9 @@ namespace UnityEngine
             }
             else
             {
+                var previousTime = stateTime;
                 stateTime += deltaTime * speedValue;
+                SendEvents(previousTime);
             }
 
             foreach (var move in controller.moves)
@@ -168,9 +170,23 @@ namespace UnityEngine
                 gameObjectValue.transformValue.Find(activation.Key)?.gameObjectValue.SetActive(activation.Value);
             }
 
-            foreach (var animationEvent in entry.events)
+            SendEvents(-1f);
+        }
+
+        private void SendEvents(float previousTime)
+        {
+            var state = CurrentState();
+            if (state == null)
             {
-                SendEvent(animationEvent.Key, animationEvent.Value);
+                return;
+            }
+
+            foreach (var animationEvent in state.events.ToArray())
+            {
+                if (animationEvent.time > previousTime && animationEvent.time <= stateTime)
+                {
+                    SendEvent(animationEvent.method, animationEvent.argument);
+                }
             }
         }
 

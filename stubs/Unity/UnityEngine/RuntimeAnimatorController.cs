@@ -58,9 +58,9 @@ namespace UnityEngine
             return this;
         }
 
-        public RuntimeAnimatorController Event(string state, string method, string argument = null)
+        public RuntimeAnimatorController Event(string state, string method, string argument = null, float time = 0f)
         {
-            StateNamed(state).events.Add(new KeyValuePair<string, string>(method, argument));
+            StateNamed(state).events.Add((time, method, argument));
             return this;
         }
 

@@ -28,6 +28,8 @@ namespace Idle.Vis
 
         private int totalDummies;
 
+        private string selectedUnitId;
+
         private bool firstBattleAfterLoad;
 
         private List<Visual> dyingEnemies;
@@ -254,6 +256,7 @@ namespace Idle.Vis
 
         private void HandleArtifactSelected(string unitId)
         {
+            selectedUnitId = unitId;
             foreach (var vis in playerUnits)
             {
                 var component = vis.Components.FindComponent<ArtifactSingleSelectorComponent>("ArtifactSingleSelector");
@@ -544,6 +547,13 @@ namespace Idle.Vis
 
         private void HandleUnitMouseDown(Visual obj)
         {
+            var unit = Root.Instance.Session.Player.Team.Units.Find(x => x.Id == obj.Id);
+            if (obj.Id == selectedUnitId || unit.Artifact != null && unit.Artifact.Level == Root.Instance.Session.World.Artifacts[obj.Id].SwipesCountList.Count)
+            {
+                return;
+            }
+
+            sfxHandler.HandleUnitSelected(obj.Id);
             battle.ActivateArtifactCollecting(obj.Id);
         }
 

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         internal readonly string name;
         internal readonly List<Type> behaviours = new List<Type>();
-        internal readonly List<KeyValuePair<string, string>> events = new List<KeyValuePair<string, string>>();
+        internal readonly List<(float time, string method, string argument)> events = new List<(float time, string method, string argument)>();
         internal readonly List<KeyValuePair<string, bool>> activations = new List<KeyValuePair<string, bool>>();
         internal float length = 1f;
         internal float exitAfter = -1f;

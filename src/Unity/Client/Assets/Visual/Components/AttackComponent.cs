@@ -8,7 +8,6 @@ namespace Idle.Vis
     {
         public enum AttackType
         {
-            Melee,
             Ranged,
             Ground,
             Spear
