@@ -9,6 +9,8 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
+    private static bool paused;
+
     public static int Main(string[] args)
     {
         var data = "save";
@@ -59,7 +61,11 @@ public static class Program
             }
 
             var now = clock.Elapsed.TotalSeconds;
-            Engine.Step((float)Math.Min(now - lastFrame, 0.25));
+            if (!paused)
+            {
+                Engine.Step((float)Math.Min(now - lastFrame, 0.25));
+            }
+
             lastFrame = now;
 
             if (now < waitUntil || Engine.InputPending)
@@ -139,9 +145,11 @@ public static class Program
             case "wait":
                 return double.Parse(argument, CultureInfo.InvariantCulture);
             case "pause":
+                paused = true;
                 Engine.Pause(true);
                 break;
             case "resume":
+                paused = false;
                 Engine.Pause(false);
                 break;
             case "look":

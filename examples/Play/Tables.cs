@@ -8,6 +8,7 @@ using Idle.Server.Local;
 using Idle.Services;
 using Idle.Sfx;
 using Idle.Ui;
+using Idle.Ui.Components;
 using Net;
 using TMPro;
 using UnityEngine;
@@ -19,7 +20,7 @@ public static partial class Tables
     {
         Engine.Scenes["boot"] = Boot;
         Engine.Scenes["menu"] = Menu;
-        Engine.Prefabs["Prefabs/Ui/AgreementWindow"] = () => Window("AgreementWindow", typeof(AgreementWindowController));
+        Engine.Prefabs["Prefabs/Ui/AgreementWindow"] = AgreementWindow;
         Engine.Prefabs["Prefabs/Ui/DialogWindow"] = DialogWindow;
         Engine.Prefabs["Prefabs/Ui/ScrollWindow"] = () => Window("ScrollWindow", typeof(ScrollWindowController));
         RegisterBattle();
@@ -42,7 +43,10 @@ public static partial class Tables
         Engine.Declare("Root/LocalServer", typeof(LocalServer), typeof(ServerConnection));
         Engine.Declare("Root/UiSfx", typeof(UiSfxHandler), typeof(SfxEngine));
         Engine.Declare("Canvas", typeof(Canvas)).tag = "canvas";
-        Engine.Declare("Canvas/BootUi", typeof(BootUiController), typeof(BootUiView));
+        var boot = Engine.Declare("Canvas/BootUi", typeof(BootUiController), typeof(BootUiView));
+        Engine.Declare("Canvas/BootUi/resetButton", typeof(CmButton)).GetComponent<CmButton>().onClick
+            .AddListener(boot.GetComponent<BootUiController>().OnReset);
+        Engine.Declare("Canvas/BootUi/WorldSwitcher").SetActive(false);
         Engine.Declare("EventSystem", typeof(EventSystem));
     }
 
@@ -55,12 +59,29 @@ public static partial class Tables
         Engine.Declare("EventSystem", typeof(EventSystem));
     }
 
+    private static void AgreementWindow()
+    {
+        Window("AgreementWindow", typeof(AgreementWindowController));
+        Label("AgreementWindow/agreeButton", "STR_AGREE");
+        Label("AgreementWindow/exitButton", "STR_EXIT");
+        Label("AgreementWindow/termsOfUseButton", "STR_TERMS_OF_USE");
+        Label("AgreementWindow/privacyPolicyButton", "STR_PRIVACY_POLICY");
+    }
+
     private static void DialogWindow()
     {
         var view = Window("DialogWindow", typeof(DialogWindowController)).GetComponent<DialogWindowView>();
         Engine.Set(view, "confirmButton", Engine.Declare("DialogWindow/oneButtonPanel/confirmButton", typeof(CmButton)).GetComponent<CmButton>());
         Engine.Set(view, "yesButton", Engine.Declare("DialogWindow/twoButtonsPanel/yesButton", typeof(CmButton)).GetComponent<CmButton>());
         Engine.Set(view, "noButton", Engine.Declare("DialogWindow/twoButtonsPanel/noButton", typeof(CmButton)).GetComponent<CmButton>());
+        Label("DialogWindow/oneButtonPanel/confirmButton", "STR_OK");
+        Label("DialogWindow/twoButtonsPanel/yesButton", "STR_YES");
+        Label("DialogWindow/twoButtonsPanel/noButton", "STR_NO");
+    }
+
+    private static void Label(string button, string textId)
+    {
+        Engine.Set(Engine.Declare(button + "/label", typeof(TextMeshProUGUI), typeof(CmText)).GetComponent<CmText>(), "textId", textId);
     }
 
     private static GameObject Window(string name, Type controller)

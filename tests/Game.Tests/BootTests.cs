@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Brivabex;
 using Idle;
+using Idle.User;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,7 @@ public class BootTests
         {
             run.Until(() => run.Shows("agreeButton"));
             Assert.Contains(Engine.Look(), x => x.Contains("WELCOME TO SLIDER HEROES"));
+            Assert.Contains(Engine.Look(), x => x.EndsWith("agreeButton/label: AGREE"));
             Assert.Equal("boot", Engine.ActiveScene);
 
             run.ToMenu();
@@ -23,10 +25,18 @@ public class BootTests
             Assert.DoesNotContain(Engine.Look(), x => x.Contains("ScrollWindow"));
             Assert.Equal(2, Root.Instance.Session.Player.Team.Units.Count);
             Assert.Empty(Engine.Errors);
+            Root.Instance.Session.Actions.AddCoins(500, response => { });
+            Options.SetSound(false);
+            Engine.Quit();
 
             using (var again = new GameRun(data: run.Data))
             {
+                again.Until(() => Root.Instance.Session != null);
+                Assert.Equal(500, Root.Instance.Session.Player.Account.Resources.Gold);
+                again.Click("resetButton");
                 again.Until(() => Engine.ActiveScene == "menu" && again.Shows("PlayButton"));
+                Assert.Equal(0, Root.Instance.Session.Player.Account.Resources.Gold);
+                Assert.False(Options.IsSoundOn());
                 again.Seconds(2f);
                 Assert.DoesNotContain(Engine.Look(), x => x.Contains("ScrollWindow"));
             }

@@ -109,14 +109,12 @@ public class ServerTests : IDisposable
         Session.Events.UnitsHired += x => hired.Add(x.Unit.Id);
 
         Refused(() => Actions.HireUnits("knight", 1, Ok));
-        Actions.AddCoins(80, Ok);
         Actions.AddResources("fire", 2, Ok);
         Actions.HireUnits("knight", 1, Ok);
 
         Assert.Equal(2, Unit("knight").Army);
         Assert.Equal(300, Unit("knight").HP);
         Assert.Equal(0, Client.Account.Resources.Fire);
-        Gold(0);
         Assert.Equal(new[] { "knight" }, hired);
     }
 

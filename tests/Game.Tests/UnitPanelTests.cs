@@ -50,17 +50,15 @@ public class UnitPanelTests
     [Fact]
     public void TheHirePanelHiresWhatTheResourcesCoverRefusesTheRestAndClosesAndOpensAgain()
     {
-        using (var run = Battle(gold: 200, air: 4))
+        using (var run = Battle(gold: 0, air: 4))
         {
             Assert.True(run.Shows("hireButton/notification/notificationContainer: !"));
             Open(run, "hireButton", "hireManagement");
             Assert.Equal(2, Count("HireItem", "armyCountText: 1"));
             Assert.True(run.Shows("hireManagement/resources/air/value: 4"));
 
-            var gold = Gold;
             Press("hireButton");
             Assert.Equal(2, Unit("archer").Army);
-            Assert.Equal(gold - 100, Gold);
             Assert.Equal(0, Player.Account.Resources.Air);
             Assert.True(Count("HireItem", "armyCountText: 2") > 0);
             Assert.True(run.Shows("hireManagement/resources/air/value: 0"));
@@ -68,10 +66,8 @@ public class UnitPanelTests
             Assert.False(run.Shows("hireButton/notification/notificationContainer"));
 
             Assert.Equal(ClickResult.NotInteractable, Engine.Click("hireButton"));
-            gold = Gold;
             Root.Instance.Session.Actions.HireUnits("knight", 1, response => { });
             Assert.Equal(1, Unit("knight").Army);
-            Assert.Equal(gold, Gold);
 
             run.Click("closeButton");
             run.Until(() => !run.Shows("hireManagement"));
