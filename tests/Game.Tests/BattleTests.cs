@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using Idle;
 using Idle.Battle;
+using Idle.Data;
 using Idle.User;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -52,6 +53,12 @@ public class BattleTests
             run.Until(() => Player.Progress.Grinding);
             Assert.Equal(6, Player.Progress.Fight);
 
+            var fights = 0;
+            UnityEngine.Object.FindObjectOfType<BattleState>().Battle.Actions.FightFinished += args => fights++;
+            run.Until(() => fights == 1);
+            var saved = JObject.Parse(PlayerPrefs.GetString("player"))["Progress"];
+            Assert.Equal((true, 6), ((bool)saved["Grinding"], (int)saved["Fight"]));
+
             run.Until(() => run.Shows("fightBossButton"));
             run.Click("fightBossButton");
             Assert.False(Player.Progress.Grinding);
@@ -85,6 +92,7 @@ public class BattleTests
     {
         using (var run = GameRun.InBattle(world: world => world["Artifacts"]["knight"]["Duration"] = 2))
         {
+            var attack = Root.Instance.Session.Helper.ComputeUnitAttack(Knight, FightType.Normal, true);
             Assert.True(Engine.Tap("knight"));
             run.Seconds(0.2f);
 
@@ -98,6 +106,8 @@ public class BattleTests
             }
 
             Assert.Equal(1, Knight.Artifact.Level);
+            Assert.Equal(2000, Knight.Artifact.EndTime - Knight.Artifact.StartTime);
+            Assert.Equal(1.5f * attack, Root.Instance.Session.Helper.ComputeUnitAttack(Knight, FightType.Normal, true));
             run.Until(() => run.Shows("knight/Poi/ui/UnitUi(Clone)/evolutionUi/starsContainer/star0"));
             run.Until(() => Knight.Artifact == null, 300f);
             Assert.Empty(Engine.Errors);
@@ -114,12 +124,17 @@ public class BattleTests
             world["Fights"][0]["BossHP"] = 1e9;
         }))
         {
+            var revived = new List<string>();
+            Root.Instance.Session.Events.UnitHPChanged += x => revived.Add(x.UnitInstance.Id + " " + x.Revived);
             run.Until(() => Player.Team.Units.Any(x => x.HP <= 0 && x.ReviveTime > 0));
-            var knockedOut = Player.Team.Units.First(x => x.HP <= 0).Id;
-            run.Until(() => run.Shows(knockedOut + "/Poi/center/KnockOut(Clone)/visualContainer/timerText"));
+            var knockedOut = Player.Team.Units.First(x => x.HP <= 0);
+            Assert.InRange(knockedOut.ReviveTime - TimeUtils.UnixTimeNowMilliseconds(), 500, 1000);
+            run.Until(() => run.Shows(knockedOut.Id + "/Poi/center/KnockOut(Clone)/visualContainer/timerText"));
 
-            run.Until(() => Player.Team.Units.Find(x => x.Id == knockedOut).ReviveTime == 0, 300f);
-            Assert.True(Player.Team.Units.Find(x => x.Id == knockedOut).HP > 0);
+            run.Until(() => Player.Team.Units.Find(x => x.Id == knockedOut.Id).ReviveTime == 0, 300f);
+            var unit = Player.Team.Units.Find(x => x.Id == knockedOut.Id);
+            Assert.Equal(Root.Instance.Session.Helper.ComputeUnitTotalHp(unit), unit.HP);
+            Assert.Contains(knockedOut.Id + " True", revived);
         }
     }
 

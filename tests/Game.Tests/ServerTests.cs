@@ -103,62 +103,21 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void HiringPaysTheCostAndAddsTheNewMembersHP()
+    public void LevelUpIsRefusedAtTheLastLevel()
     {
-        var hired = new List<string>();
-        Session.Events.UnitsHired += x => hired.Add(x.Unit.Id);
-
-        Refused(() => Actions.HireUnits("knight", 1, Ok));
-        Actions.AddCoins(80, Ok);
-        Actions.AddResources("fire", 2, Ok);
-        Actions.HireUnits("knight", 1, Ok);
-
-        Assert.Equal(2, Unit("knight").Army);
-        Assert.Equal(300, Unit("knight").HP);
-        Assert.Equal(0, Client.Account.Resources.Fire);
-        Gold(0);
-        Assert.Equal(new[] { "knight" }, hired);
-    }
-
-    [Fact]
-    public void LevelUpPaysEverySubLevelUntilTheLastLevel()
-    {
-        var leveled = 0;
-        Session.Events.UnitLeveledUp += x => leveled++;
-
-        Refused(() => Actions.LevelUpUnit("knight", Ok));
         Actions.AddCoins(1000, Ok);
-        for (int i = 0; i < 18; i++)
-        {
-            Actions.LevelUpUnit("knight", Ok);
-        }
+        ServerPlayer.Team.Units[0].Level = 5;
 
-        Assert.Equal(5, Unit("knight").Level);
-        Assert.Equal(0, Unit("knight").SubLevel);
-        Assert.Equal(440, Unit("knight").HP);
-        Assert.Equal(5, ServerPlayer.Team.Units[0].Level);
-        Assert.Equal(18, leveled);
-        Gold(10);
         Refused(() => Actions.LevelUpUnit("knight", Ok));
     }
 
     [Fact]
-    public void UnlockingTakesOnlyTheNextUnitOfTheChainForItsCoins()
+    public void UnlockingTakesOnlyTheNextUnitOfTheChain()
     {
-        var added = new List<string>();
-        Session.Events.UnitAdded += x => added.Add(x.UnitInstance.Id);
-
-        Refused(() => Actions.UnlockUnit("mage", Ok));
-        Actions.AddCoins(150, Ok);
+        Actions.AddCoins(300, Ok);
         Refused(() => Actions.UnlockUnit("archer", Ok));
         Actions.UnlockUnit("mage", Ok);
 
-        Assert.Equal(new[] { "knight", "archer", "mage" }, Client.Team.Units.Select(x => x.Id));
-        Assert.Equal(100, Unit("mage").HP);
-        Assert.Contains("mage", ServerPlayer.UnlockedUnits);
-        Assert.Equal(new[] { "mage" }, added);
-        Gold(0);
-        Actions.AddCoins(150, Ok);
         Refused(() => Actions.UnlockUnit("mage", Ok));
     }
 
@@ -242,81 +201,12 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void ALostBossIsGroundOnTheFightBeforeUntilTheGrindingIsLeft()
+    public void UnitHPIsSetNoHigherThanItsTotalAndAnUnknownUnitIsRefused()
     {
-        Actions.SetFightCheat(3, Ok);
-        Actions.FightLost(3, Ok);
-
-        Assert.True(SavedPlayer.Progress.Grinding);
-        Assert.Equal(2, SavedPlayer.Progress.Fight);
-        Actions.FightFinished(2, x => { });
-        Assert.Equal(2, Client.Progress.Fight);
-        Actions.CancelGrindingFight(Ok);
-
-        Assert.False(Client.Progress.Grinding);
-        Assert.Equal(3, Client.Progress.Fight);
-        Assert.Equal(3, ServerPlayer.Progress.Fight);
-    }
-
-    [Fact]
-    public void UnitHPIsSetWithinItsTotalKnockedOutAndRevived()
-    {
-        var revived = new List<string>();
-        Session.Events.UnitHPChanged += x => revived.Add(x.UnitInstance.Id + " " + x.Revived);
-
-        Actions.SetUnitHP("knight", 100, Ok);
-        Assert.Equal(100, ServerPlayer.Team.Units[0].HP);
         Actions.SetUnitHP("knight", 1000, Ok);
-        Assert.Equal(150, Unit("knight").HP);
-        Actions.KnockOutUnit("knight", Ok);
 
-        Assert.Equal(0, Unit("knight").HP);
-        Assert.InRange(Unit("knight").ReviveTime - TimeUtils.UnixTimeNowMilliseconds(), 9000, 10000);
-        Actions.ReviveUnit("knight", Ok);
         Assert.Equal(150, Unit("knight").HP);
-        Assert.Equal(0, Unit("knight").ReviveTime);
-        Assert.Equal(new[] { "knight False", "knight False", "knight False", "knight True" }, revived);
         Refused(() => Assert.Throws<UnitNotFoundException>(() => Actions.SetUnitHP("mage", 1, Ok)));
-    }
-
-    [Fact]
-    public void RecoveringHealsEveryUnitAndEndsItsKnockOut()
-    {
-        Actions.SetUnitHP("knight", 10, Ok);
-        Actions.KnockOutUnit("archer", Ok);
-        Actions.RecoverUnitsHP(new List<string> { "knight", "archer" }, Ok);
-
-        Assert.Equal(150, Unit("knight").HP);
-        Assert.Equal(90, Unit("archer").HP);
-        Assert.Equal(0, ServerPlayer.Team.Units[1].ReviveTime);
-    }
-
-    [Fact]
-    public void AnEvolutionLastsTheArtifactDurationUntilItExpires()
-    {
-        Actions.EvolveUnit("archer", 2, Ok);
-
-        var artifact = Unit("archer").Artifact;
-        Assert.Equal(2, artifact.Level);
-        Assert.Equal(90000, artifact.EndTime - artifact.StartTime);
-        Assert.Equal(2f * 15f, Session.Helper.ComputeUnitAttack(Unit("archer"), Idle.Data.FightType.Normal, true));
-        Actions.ExpireUnitEvolution("archer", Ok);
-        Assert.Null(Unit("archer").Artifact);
-        Assert.Null(ServerPlayer.Team.Units[1].Artifact);
-    }
-
-    [Fact]
-    public void ReturningFromIdlePaysTheFightsWonMeanwhileAndAnswersTheReward()
-    {
-        ReturnFromIdleResponse response = null;
-        Actions.ReturnFromIdle(10 * 60 * 1000, x => response = x);
-
-        Assert.True(response.Reward.FightsJumped > 0);
-        Assert.True(response.Reward.Resources.Gold > 0);
-        Assert.Equal(response.Reward.FightsJumped, Client.Progress.Fight);
-        Assert.Equal(response.Reward.FightsJumped, ServerPlayer.Progress.MaxFight);
-        Assert.Equal(2 + response.Reward.Resources.Fire, Client.Account.Resources.Fire);
-        Gold(response.Reward.Resources.Gold);
     }
 
     [Fact]

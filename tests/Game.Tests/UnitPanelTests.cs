@@ -1,6 +1,7 @@
 using System.Linq;
 using Idle;
 using Idle.User;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,6 +10,11 @@ public class UnitPanelTests
     private static Player Player
     {
         get { return Root.Instance.Session.Player; }
+    }
+
+    private static Helper Helper
+    {
+        get { return Root.Instance.Session.Helper; }
     }
 
     private static double Gold
@@ -58,8 +64,11 @@ public class UnitPanelTests
             Assert.True(run.Shows("hireManagement/resources/air/value: 4"));
 
             var gold = Gold;
+            var hp = Unit("archer").HP;
+            var total = Helper.ComputeUnitTotalHp(Unit("archer"));
             Press("hireButton");
             Assert.Equal(2, Unit("archer").Army);
+            Assert.Equal(hp + total, Unit("archer").HP);
             Assert.Equal(gold - 100, Gold);
             Assert.Equal(0, Player.Account.Resources.Air);
             Assert.True(Count("HireItem", "armyCountText: 2") > 0);
@@ -92,9 +101,12 @@ public class UnitPanelTests
             for (var step = 1; step <= 4; step++)
             {
                 var gold = Gold;
+                var hp = Unit("archer").HP;
+                var total = Helper.ComputeUnitTotalHp(Unit("archer"));
                 Press("levelUpButton");
                 Assert.Equal(gold - 12.5, Gold);
                 Assert.Equal(step % 4, Unit("archer").SubLevel);
+                Assert.Equal(hp + Helper.ComputeUnitTotalHp(Unit("archer")) - total, Unit("archer").HP, 6);
             }
 
             Assert.Equal(2, Unit("archer").Level);
@@ -160,11 +172,14 @@ public class UnitPanelTests
             Press("unlockButton");
             Assert.Equal(gold - 150, Gold);
             Assert.Equal(new[] { "knight", "archer", "mage" }, Player.Team.Units.Select(x => x.Id));
+            Assert.Equal(Helper.ComputeUnitTotalHp(Unit("mage")), Unit("mage").HP);
             Assert.True(Count("UnitItem", "unitNameText: MAGE") > 0);
             Assert.False(run.Shows("unlockItem"));
 
             run.Until(() => run.Shows("Slot2/mage/Poi/ui/UnitUi(Clone)/unitsCountContainer/unitsCountText: 1x"));
             run.Until(() => mageAttacks > 0);
+            Engine.Pause(true);
+            Assert.Contains("mage", JObject.Parse(PlayerPrefs.GetString("player"))["UnlockedUnits"].Values<string>());
             Assert.Empty(Engine.Errors);
         }
     }

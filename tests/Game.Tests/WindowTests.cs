@@ -39,9 +39,9 @@ public class WindowTests : IDisposable
         get { return Session.Player; }
     }
 
-    private static UnitInstance Knight
+    private static UnitInstance Unit(string id)
     {
-        get { return Client.Team.Units.Find(x => x.Id == "knight"); }
+        return Client.Team.Units.Find(x => x.Id == id);
     }
 
     private static void Ok(EmptyResponse response)
@@ -57,23 +57,29 @@ public class WindowTests : IDisposable
     [InlineData(15, 30, false, false)]
     [InlineData(3, 7200, false, true)]
     [InlineData(15, 120, true, false)]
-    [InlineData(15, 7200, true, true)]
+    [InlineData(16, 7200, true, true)]
     public void PlayAfterAnAbsenceRewardsFromFight15AfterMinIdleTimeAndRecoversHPAfterTheRecoveryTime(int fight, int away, bool reward, bool recovered)
     {
         Session.Actions.SetFightCheat(fight, Ok);
         Session.Actions.SetUnitHP("knight", 1, Ok);
+        Session.Actions.KnockOutUnit("archer", Ok);
         var gold = Client.Account.Resources.Gold;
         PlayerPrefs.SetString("suspendTime", (TimeUtils.UnixTimeNowMilliseconds() - away * 1000L).ToString(CultureInfo.InvariantCulture));
 
         Assert.Equal(ClickResult.Clicked, Engine.Click("PlayButton"));
 
         Assert.False(PlayerPrefs.HasKey("suspendTime"));
-        Assert.Equal(recovered ? Session.Helper.ComputeUnitTotalHp(Knight) : 1, Knight.HP);
-        Assert.Equal(reward, Client.Account.Resources.Gold > gold);
+        Assert.Equal(recovered ? Session.Helper.ComputeUnitTotalHp(Unit("knight")) : 1, Unit("knight").HP);
+        Assert.Equal(recovered, Unit("archer").ReviveTime == 0 && Unit("archer").HP == Session.Helper.ComputeUnitTotalHp(Unit("archer")));
+        var paid = Client.Account.Resources.Gold - gold;
+        var moved = Client.Progress.Fight - fight;
+        Assert.Equal(reward, paid > 0);
         run.Seconds(3f);
         Assert.Equal(reward, run.Shows("IdleRewardWindow(Clone)/rewardContainer/IdleRewardItem(Clone)/counter"));
         if (reward)
         {
+            Assert.Contains(Engine.Look(), x => x.EndsWith("IdleRewardItem(Clone)/counter: " + NumberUtils.ConvertToSuffixNotation(paid, false, 1)));
+            Assert.Contains(Engine.Look(), x => x.EndsWith("IdleRewardWindow(Clone)/stagesText: " + Math.Max(0, moved) + " WAVES"));
             run.Click("collectButton");
             run.Seconds(1f);
             Assert.False(run.Shows("IdleRewardWindow"));
