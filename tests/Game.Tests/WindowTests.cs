@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using Brivabex.Idle;
 using Idle;
+using Idle.Battle;
 using Idle.Sfx;
 using Idle.User;
 using UnityEngine;
@@ -83,7 +84,7 @@ public class WindowTests : IDisposable
     }
 
     [Fact]
-    public void TheSurveyAfterItsFightIsSentOnceAndStaysSubmittedAfterARestart()
+    public void TheSurveyAfterItsFightIsSentOnceInARun()
     {
         var survey = Session.World.Settings.SurveyAfterFight;
         Session.Actions.SetFightCheat(survey - 1, Ok);
@@ -102,14 +103,9 @@ public class WindowTests : IDisposable
         Assert.Contains("[analytics] survey_submit fun=STR_SURVEY_A_SOMEWHAT, difficulty=STR_SURVEY_A_TOO_HARD, slider=STR_SURVEY_A_YES", output.ToString());
         Assert.Equal("true", Client.CustomData["survey_submited"]);
 
-        using (var again = new GameRun(data: run.Data))
-        {
-            again.Until(() => Engine.ActiveScene == "menu" && again.Shows("PlayButton"));
-            Session.Actions.SetFightCheat(survey - 1, Ok);
-            again.Click("PlayButton");
-            again.Until(() => Client.Progress.Fight > survey, 120f);
-            Assert.False(again.Shows("SurveyWindow"));
-        }
+        Cheat.JumpToLevel(survey - 1);
+        run.Until(() => Client.Progress.Fight > survey, 120f);
+        Assert.False(run.Shows("SurveyWindow"));
     }
 
     [Fact]

@@ -50,7 +50,6 @@ namespace Idle.Server.Local
             requestHandlers[typeof(KnockedOutUnitRequest)] = new KnockOutUnitRequestHandler(context, json);
             requestHandlers[typeof(ReviveUnitRequest)] = new ReviveUnitRequestHandler(context, json);
             requestHandlers[typeof(SetFightCheatRequest)] = new SetFightCheatRequestHandler(context, json);
-            requestHandlers[typeof(SetCustomDataRequest)] = new SetCustomDataRequestHandler(context, json);
             yield break;
         }
 

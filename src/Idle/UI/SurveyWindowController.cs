@@ -67,7 +67,6 @@ namespace Idle.Ui
 
 			AnalyticsEvent.Custom("survey_submit", dict);
             Root.Instance.Session.Player.CustomData["survey_submited"] = "true";
-            Root.Instance.Session.Actions.SetCustomData("survey_submited", "true", resp => { });
 			view.Close();
 		}
 	}

@@ -26,6 +26,5 @@ namespace Idle.User
         void KnockOutUnit(string unitId, Action<EmptyResponse> onResponse);
         void ReviveUnit(string unitId, Action<EmptyResponse> onResponse);
         void SetFightCheat(int fighIndex, Action<EmptyResponse> onResponse);
-        void SetCustomData(string key, string value, Action<EmptyResponse> onResponse);
     }
 }

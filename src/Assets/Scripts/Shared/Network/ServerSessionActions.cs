@@ -145,12 +145,6 @@ namespace Idle.User
         }
 
 
-        public void SetCustomData(string key, string value, Action<EmptyResponse> onResponse)
-        {
-            ProcessActionRequest(new SetCustomDataRequest(key, value), onResponse);
-        }
-
-
         private void ProcessActionRequest<T>(ActionRequest request, Action<T> onResponse) where T : ActionResponse
         {
             connection.Send(request, resp => onResponse(resp as T));

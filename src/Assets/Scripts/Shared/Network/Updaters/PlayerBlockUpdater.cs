@@ -27,7 +27,6 @@ namespace Idle.Server
             Context.Player.Team = player.Team;
             Context.Player.UnlockedUnits = player.UnlockedUnits;
             Context.Player.GeneralUpgrades = player.GeneralUpgrades;
-            Context.Player.CustomData = player.CustomData;
 
             Context.Player.Team.Units.ForEach(x => 
             { 
