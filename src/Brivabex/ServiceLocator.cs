@@ -9,22 +9,12 @@ namespace Brivabex
 
         public void Register(Type type, object service)
         {
-            if (service == null)
-            {
-                throw new ArgumentNullException(nameof(service), "No service given for " + type.Name);
-            }
-
             services[type] = service;
         }
 
         public T Resolve<T>()
         {
-            if (!services.TryGetValue(typeof(T), out var service))
-            {
-                throw new InvalidOperationException("Service " + typeof(T).Name + " is not registered");
-            }
-
-            return (T)service;
+            return (T)services[typeof(T)];
         }
     }
 }

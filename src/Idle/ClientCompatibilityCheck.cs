@@ -6,11 +6,6 @@ namespace Idle
     {
         public static bool IsClientCompatibleWithWorld(World world)
         {
-            if (world.WorldInfo == null)
-            {
-                return true;
-            }
-
             return world.WorldInfo.MinClientBuild <= AppVersion.BuildNumber;
         }
     }

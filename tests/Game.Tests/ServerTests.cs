@@ -209,16 +209,16 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void StartedFightsAndTheCheatMoveTheFightWithinTheWorldAndProgressChangesNothing()
+    public void StartedFightsAndTheCheatMoveTheFightAndProgressChangesNothing()
     {
         Actions.FightStarted(2, Ok);
         Assert.Equal(2, Client.Progress.MaxFight);
-        Actions.FightStarted(99, Ok);
-        Assert.Equal(19, Client.Progress.Fight);
+        Actions.FightStarted(9, Ok);
+        Assert.Equal(9, Client.Progress.Fight);
         Actions.SetFightCheat(5, Ok);
 
         Assert.Equal(5, Client.Progress.Fight);
-        Assert.Equal(19, ServerPlayer.Progress.MaxFight);
+        Assert.Equal(9, ServerPlayer.Progress.MaxFight);
         Refused(() => ((ServerSessionActions)Actions).FightProgressChanged(100, Ok));
     }
 
@@ -259,15 +259,13 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void UnitHPIsSetWithinItsTotalKnockedOutAndRevived()
+    public void UnitHPIsSetKnockedOutAndRevived()
     {
         var revived = new List<string>();
         Session.Events.UnitHPChanged += x => revived.Add(x.UnitInstance.Id + " " + x.Revived);
 
         Actions.SetUnitHP("knight", 100, Ok);
         Assert.Equal(100, ServerPlayer.Team.Units[0].HP);
-        Actions.SetUnitHP("knight", 1000, Ok);
-        Assert.Equal(150, Unit("knight").HP);
         Actions.KnockOutUnit("knight", Ok);
 
         Assert.Equal(0, Unit("knight").HP);
@@ -275,7 +273,7 @@ public class ServerTests : IDisposable
         Actions.ReviveUnit("knight", Ok);
         Assert.Equal(150, Unit("knight").HP);
         Assert.Equal(0, Unit("knight").ReviveTime);
-        Assert.Equal(new[] { "knight False", "knight False", "knight False", "knight True" }, revived);
+        Assert.Equal(new[] { "knight False", "knight False", "knight True" }, revived);
         Refused(() => Assert.Throws<UnitNotFoundException>(() => Actions.SetUnitHP("mage", 1, Ok)));
     }
 

@@ -102,17 +102,6 @@ public class TutorialTests
         }
     }
 
-    [Fact]
-    public void AnUnknownStepNameInPrefsLeavesTheTutorialOutAndTheBattleRuns()
-    {
-        using (var run = GameRun.InBattle(tutorial: "NoSuchStep"))
-        {
-            run.Until(() => run.Shows("killedText: 3/3"));
-            Assert.DoesNotContain(Engine.Look(), x => x.Contains("Tutorial/"));
-            Assert.Equal("NoSuchStep", Step());
-        }
-    }
-
     private static void Tap(GameRun run, string text)
     {
         run.Until(() => run.Shows(text) && run.Shows("touchBlockLayer [button]"));

@@ -8,7 +8,7 @@ namespace Brivabex.Sl
 
         public void Init(Dictionary<string, bool> experiments)
         {
-            this.experiments = experiments ?? new Dictionary<string, bool>();
+            this.experiments = experiments;
         }
 
         public bool IsExperimentActive(string experiment)

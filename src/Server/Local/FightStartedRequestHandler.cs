@@ -13,7 +13,7 @@ namespace Idle.Server.Local
         protected override ServerResponse CustomHandle(ActionRequest request)
         {
             var req = (FightStartedRequest)request;
-            Player.Progress.Fight = System.Math.Min(System.Math.Max(0, req.Fight), World.Fights.Count - 1);
+            Player.Progress.Fight = req.Fight;
             Player.Progress.MaxFight = System.Math.Max(Player.Progress.MaxFight, Player.Progress.Fight);
             return Respond(request, new Dictionary<string, object> { { "Progress", Player.Progress } });
         }

@@ -15,7 +15,7 @@ namespace Idle.Server.Local
             var req = (SetUnitHPRequest)request;
             var helper = Context.Tools.Helper;
             var unit = helper.GetRequiredPlayerUnit(req.UnitId);
-            unit.HP = System.Math.Min(System.Math.Max(0, req.HP), helper.ComputeUnitTotalHp(unit));
+            unit.HP = req.HP;
             return Respond(request, new Dictionary<string, object> { { "Team", Player.Team.Units } });
         }
     }

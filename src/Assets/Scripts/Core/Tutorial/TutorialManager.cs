@@ -44,12 +44,6 @@ namespace Idle.Tutorial
             {
                 var step = this.tutorialDef.Steps.Find(x => x.Id == currentStepName);
                 Dbg.Get().Assert(step != null, "Unknown tutorial step name " + currentStepName, false);
-
-                if (step == null)
-                {
-                    return;
-                }
-
                 var trigger = tools.TriggerFactory.Create(step.Trigger.Name, step.Trigger.Params);
                 trigger.Activate(this.tools, () => StartCoroutine(this.HandleStepTriggered(step)));
             }
