@@ -112,7 +112,7 @@ namespace Idle.User
         public bool CanBuyUnitUpgrade(UnitInstance unit, UnitUpgrade upgradeDef)
         {
             //costs
-            bool costCheck = player.Account.Resources.Gold >= upgradeDef.Coins;
+            bool costCheck = Root.Instance.Session.Player.Account.Resources.Gold >= upgradeDef.Coins;
             //requirements
             bool unitsRequirementCheck = unit.Army >= upgradeDef.Population;
             bool levelRequirementCheck = unit.Level >= upgradeDef.Level;

@@ -24,7 +24,7 @@ namespace Idle.User
 
         public IdleReward ProcessIdle(long idleDuration, Player player, World world, Helper helper)
         {
-            idleDuration = Math.Min(idleDuration, (long)(world.Settings.MaxIdleTime * 60 * 60 * 1000));
+            idleDuration = Math.Min(idleDuration, (long)(Root.Instance.Session.World.Settings.MaxIdleTime * 60 * 60 * 1000));
             CachedMostUsedStats(helper);
             context = new FightProcessorContext()
             {
