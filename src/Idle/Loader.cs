@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using Net;
 using UnityEngine.Networking;
 

@@ -5,6 +5,7 @@ using Brivabex.Sl;
 using Brivabex.Ui;
 using UnityEngine;
 using UnityEngine.Analytics;
+using UnityEngine.UI;
 
 namespace Idle.Ui
 {

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Idle.User;
 
 namespace Idle.Battle {

@@ -2,6 +2,7 @@ using System.Linq;
 using Brivabex;
 using Idle.Ui;
 using Idle.User;
+using UnityEngine;
 
 namespace Idle.Battle {
     public class Passive : IIdler {

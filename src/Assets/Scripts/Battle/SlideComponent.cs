@@ -2,6 +2,7 @@ using System;
 using Idle.Battle.Modes;
 using Idle.Data;
 using Idle.User;
+using UnityEngine;
 namespace Idle.Battle.Modes {
     public class SlideComponent {
         public event Action<ArrowReward> RewardHit;

@@ -5,6 +5,7 @@ using Idle.Data;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Random = UnityEngine.Random;
 
 namespace Idle.Ui
 {

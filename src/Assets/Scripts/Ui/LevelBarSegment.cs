@@ -2,11 +2,14 @@ using System.Collections.Generic;
 using Brivabex.Sl;
 using Brivabex.Ui;
 using Idle.Data;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Random = UnityEngine.Random;
 using Idle.User;
 using System;
 using System.Collections;
+using UnityEngine.Analytics;
 
 
 namespace Idle.Ui

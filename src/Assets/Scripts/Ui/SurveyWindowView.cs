@@ -4,6 +4,9 @@ using Brivabex.Ui;
 using Idle.Data;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Random = UnityEngine.Random;
 
 namespace Idle.Ui {
 	public class SurveyWindowView : Brivabex.MonoGod

@@ -1,7 +1,15 @@
 using Brivabex.Sl;
 using Idle.Data;
 using Idle.User;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Random = UnityEngine.Random;
 using System;
+using UnityEngine.Analytics;
+using UnityEngine.EventSystems;
+using UnityEngine.Rendering;
 using Brivabex.Ui;
 
 namespace Idle.Ui {

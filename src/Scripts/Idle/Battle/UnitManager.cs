@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Idle.Data;
 using Idle.User;
+using UnityEngine;
 
 namespace Idle.Battle {
 	public class UnitManager {

@@ -1,6 +1,7 @@
 using Brivabex;
 using Idle.Battle;
 using Idle.User;
+using UnityEngine;
 
 using Idle.Vis;
 using Idle.Data;

@@ -1,6 +1,7 @@
 using Brivabex;
 using Brivabex.Idle;
 using Idle.User;
+using UnityEngine;
 
 namespace Idle.Sfx
 {

@@ -1,6 +1,7 @@
 using static Idle.Battle.BattleEvents;
 using Idle.User;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Idle.Tutorial
 {

@@ -1,4 +1,5 @@
 using Idle.User;
+using UnityEngine;
 
 namespace Idle {
 	public static class UrlConst {

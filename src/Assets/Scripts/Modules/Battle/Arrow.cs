@@ -8,6 +8,8 @@ using Idle.Vis;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Rendering;
+using UnityEngine.UI;
 
 namespace Idle.Battle
 {

@@ -3,6 +3,7 @@ using Brivabex.Ui;
 using System;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Idle.Ui
 {

@@ -1,5 +1,6 @@
 using Brivabex.Ui;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Idle.Ui.Notification
 {

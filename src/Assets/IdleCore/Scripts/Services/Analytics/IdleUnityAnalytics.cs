@@ -4,6 +4,7 @@ using Idle.Battle;
 using Idle.Data;
 using Idle.User;
 using Idle.Vis;
+using UnityEngine;
 using UnityEngine.Analytics;
 
 namespace Idle.Services

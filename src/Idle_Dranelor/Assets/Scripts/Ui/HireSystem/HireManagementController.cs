@@ -3,7 +3,9 @@ using Idle.Data;
 using Idle.User;
 using System;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Idle.Ui
 {

@@ -1,6 +1,7 @@
 using Brivabex;
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 using Brivabex.Ui;
 
 namespace Idle.Ui

@@ -3,8 +3,10 @@ using Brivabex.Sl;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine.UI;
 using Idle.Data;
 using Idle.User;
+using TMPro;
 
 namespace Idle.Vis
 {

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Idle.Battle;
 using Idle.User;
 

@@ -1,6 +1,7 @@
 using Brivabex;
 using UnityEngine;
 using System.Collections.Generic;
+using UnityEngine.UI;
 
 namespace Idle.Vis
 {

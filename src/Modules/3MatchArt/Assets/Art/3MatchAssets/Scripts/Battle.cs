@@ -2,6 +2,7 @@ using Idle.Battle.Modes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Idle.Data;
 using Idle.User;
 using Idle.Battle.Art;
