@@ -1,5 +1,5 @@
-using System;
 using System.Collections;
+using Idle;
 using UnityEngine;
 
 namespace Brivabex
@@ -76,14 +76,7 @@ namespace Brivabex
 
         public T GetRequiredComponent<T>() where T : Component
         {
-            var component = GetComponent<T>();
-
-            if (component == null)
-            {
-                throw new InvalidOperationException("Component " + typeof(T).Name + " required on " + name);
-            }
-
-            return component;
+            return gameObject.GetRequiredComponent<T>();
         }
     }
 }
