@@ -19,11 +19,6 @@ namespace UnityEngine.Events
             listeners.Add(new KeyValuePair<Delegate, bool>(call, Builds.Building));
         }
 
-        internal void RemoveCall(Delegate call)
-        {
-            listeners.RemoveAll(listener => !listener.Value && Equals(listener.Key, call));
-        }
-
         internal List<Delegate> Calls()
         {
             var calls = new List<Delegate>();

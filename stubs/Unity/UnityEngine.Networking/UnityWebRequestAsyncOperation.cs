@@ -5,9 +5,6 @@ namespace UnityEngine.Networking
     {
         internal UnityWebRequestAsyncOperation(UnityWebRequest request) : base(() => request.isDone)
         {
-            webRequest = request;
         }
-
-        public UnityWebRequest webRequest { get; }
     }
 }

@@ -3,19 +3,8 @@ namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
-        private float minValueField;
         private float maxValueField = 1f;
         private float valueField;
-
-        public float minValue
-        {
-            get { return minValueField; }
-            set
-            {
-                minValueField = value;
-                this.value = valueField;
-            }
-        }
 
         public float maxValue
         {
@@ -30,7 +19,7 @@ namespace UnityEngine.UI
         public float value
         {
             get { return valueField; }
-            set { valueField = value < minValueField ? minValueField : value > maxValueField ? maxValueField : value; }
+            set { valueField = value < 0f ? 0f : value > maxValueField ? maxValueField : value; }
         }
     }
 }

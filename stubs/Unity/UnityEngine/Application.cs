@@ -1,5 +1,4 @@
 // Stand-in for Unity: the application's paths, frame rate, quit and URL opening.
-using System;
 using System.IO;
 
 namespace UnityEngine
@@ -7,8 +6,6 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "save");
-
-        public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
 
         public static int targetFrameRate { get; set; } = -1;
 

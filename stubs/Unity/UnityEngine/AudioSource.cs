@@ -3,18 +3,11 @@ namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
     {
-        private bool playing;
-
         public AudioClip clip { get; set; }
 
         public bool mute { get; set; }
 
         public bool loop { get; set; }
-
-        public bool isPlaying
-        {
-            get { return playing && IsActiveAndEnabled; }
-        }
 
         public void Play()
         {
@@ -24,7 +17,6 @@ namespace UnityEngine
                 return;
             }
 
-            playing = loop;
             if (!Object.IsNull(clip) && !mute)
             {
                 EngineLog.Line((loop ? "[music] " : "[sound] ") + clip.name);
@@ -47,12 +39,10 @@ namespace UnityEngine
 
         public void Stop()
         {
-            playing = false;
         }
 
         public void Pause()
         {
-            playing = false;
         }
     }
 }

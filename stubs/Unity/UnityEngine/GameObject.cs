@@ -59,11 +59,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool activeSelf
-        {
-            get { return activeSelfValue; }
-        }
-
         public bool activeInHierarchy
         {
             get

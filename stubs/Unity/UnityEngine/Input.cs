@@ -28,16 +28,6 @@ namespace UnityEngine
             return touches[index];
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && ScriptedInput.Current.mouseHeld;
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return button == 0 && ScriptedInput.Current.mouseDown;
-        }
-
         public static bool GetMouseButtonUp(int button)
         {
             return button == 0 && ScriptedInput.Current.mouseUp;

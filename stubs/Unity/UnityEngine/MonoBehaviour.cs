@@ -14,10 +14,5 @@ namespace UnityEngine
         {
             Coroutines.Stop(this, routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
     }
 }

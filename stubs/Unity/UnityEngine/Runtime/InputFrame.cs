@@ -5,9 +5,7 @@ namespace UnityEngine
     {
         internal Touch[] touches = new Touch[0];
         internal Vector3 mousePosition;
-        internal bool mouseDown;
         internal bool mouseUp;
-        internal bool mouseHeld;
         internal GameObject downTarget;
         internal GameObject upTarget;
     }

@@ -29,16 +29,14 @@ namespace UnityEngine
                 {
                     touches = new[] { new Touch(0, position, phase) },
                     mousePosition = position,
-                    mouseDown = i == 0,
-                    mouseUp = i == SwipeFrames - 1,
-                    mouseHeld = i < SwipeFrames - 1
+                    mouseUp = i == SwipeFrames - 1
                 });
             }
         }
 
         internal static void Tap(GameObject target, Vector3 screenPoint)
         {
-            Queue.Enqueue(new InputFrame { mousePosition = screenPoint, mouseDown = true, mouseHeld = true, downTarget = target });
+            Queue.Enqueue(new InputFrame { mousePosition = screenPoint, downTarget = target });
             Queue.Enqueue(new InputFrame { mousePosition = screenPoint, mouseUp = true, upTarget = target });
         }
 
