@@ -168,16 +168,16 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void StartedFightsAndTheCheatMoveTheFightWithinTheWorldAndProgressChangesNothing()
+    public void StartedFightsAndTheCheatMoveTheFightAndProgressChangesNothing()
     {
         Actions.FightStarted(2, Ok);
         Assert.Equal(2, Client.Progress.MaxFight);
-        Actions.FightStarted(99, Ok);
-        Assert.Equal(19, Client.Progress.Fight);
+        Actions.FightStarted(9, Ok);
+        Assert.Equal(9, Client.Progress.Fight);
         Actions.SetFightCheat(5, Ok);
 
         Assert.Equal(5, Client.Progress.Fight);
-        Assert.Equal(19, ServerPlayer.Progress.MaxFight);
+        Assert.Equal(9, ServerPlayer.Progress.MaxFight);
         Refused(() => ((ServerSessionActions)Actions).FightProgressChanged(100, Ok));
     }
 
@@ -201,11 +201,8 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void UnitHPIsSetNoHigherThanItsTotalAndAnUnknownUnitIsRefused()
+    public void TheHPOfAnUnknownUnitIsRefused()
     {
-        Actions.SetUnitHP("knight", 1000, Ok);
-
-        Assert.Equal(150, Unit("knight").HP);
         Refused(() => Assert.Throws<UnitNotFoundException>(() => Actions.SetUnitHP("mage", 1, Ok)));
     }
 

@@ -5,6 +5,7 @@ using Brivabex.Sl;
 using Brivabex.Ui;
 using UnityEngine;
 using UnityEngine.Analytics;
+using UnityEngine.UI;
 
 namespace Idle.Ui
 {
@@ -67,7 +68,6 @@ namespace Idle.Ui
 
 			AnalyticsEvent.Custom("survey_submit", dict);
             Root.Instance.Session.Player.CustomData["survey_submited"] = "true";
-            Root.Instance.Session.Actions.SetCustomData("survey_submited", "true", resp => { });
 			view.Close();
 		}
 	}
