@@ -1,5 +1,5 @@
-
 using UnityEngine;
+
 namespace Idle.Battle.Ui {
 	public class BattleUi : Brivabex.MonoGod {
 		protected BattleContext BattleContext { get; private set; }
