@@ -168,6 +168,20 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
+    public void ATeamUpdateWithTwoNewUpgradesOfOneUnitTakesBoth()
+    {
+        var bought = new List<string>();
+        Session.Events.UnitUpgradeBought += x => bought.Add(x.UpgradeId);
+        ServerPlayer.Team.Units[0].Upgrades.AddRange(new[] { "knight_sword", "knight_bossbane" });
+
+        Actions.SetUnitHP("knight", 5, Ok);
+
+        Assert.Equal(new[] { "knight_sword", "knight_bossbane" }, Unit("knight").Upgrades);
+        Assert.Equal(new[] { "knight_sword", "knight_bossbane" }, bought);
+        Assert.Equal(5, Unit("knight").HP);
+    }
+
+    [Fact]
     public void StartedFightsAndTheCheatMoveTheFightAndProgressChangesNothing()
     {
         Actions.FightStarted(2, Ok);

@@ -74,16 +74,17 @@ namespace Idle.Server.Local
 
         IEnumerator SyncWithServer()
         {
-            var batchRequest = new ServerBatchRequest(profileKey, sessionKey);
-            batchRequest.AddAction(new GetProfileNetAction());
-            string requestData = batchRequest.Serialize();
-            Debug.Log(string.Format("Client request: {0} chars", requestData == null ? 0 : requestData.Length));
-            serverConnection.Initialize(UrlConst.GetServerUrl());
             if (tools.Prefs.HasKey("profileKey"))
             {
                 profileKey = tools.Prefs.GetString("profileKey");
                 sessionKey = tools.Prefs.GetString("sessionKey");
             }
+
+            var batchRequest = new ServerBatchRequest(profileKey, sessionKey);
+            batchRequest.AddAction(new GetProfileNetAction());
+            string requestData = batchRequest.Serialize();
+            Debug.Log(string.Format("Client request: {0} chars", requestData == null ? 0 : requestData.Length));
+            serverConnection.Initialize(UrlConst.GetServerUrl());
 
             yield return StartCoroutine(serverConnection.SendRequestBatch(batchRequest));
         }

@@ -10,14 +10,14 @@ namespace Idle.Server
         private readonly List<string> leveledUpUnits;
         private readonly List<string> newUnits;
         private readonly Dictionary<UnitInstance, bool> unitsWithHpChange;
-        private readonly Dictionary<string, string> boughtUpgrades;
+        private readonly List<KeyValuePair<string, string>> boughtUpgrades;
 
 
         public TeamBlockUpdater(BlockContext context) : base(context)
         {
             leveledUpUnits = new List<string>();
             newUnits = new List<string>();
-            boughtUpgrades = new Dictionary<string, string>();
+            boughtUpgrades = new List<KeyValuePair<string, string>>();
             unitsWithHpChange = new Dictionary<UnitInstance, bool>();
         }
 
@@ -54,7 +54,7 @@ namespace Idle.Server
                     {
                         if (!existingUnit.Upgrades.Contains(unitInstance.Upgrades[j]))
                         {
-                            boughtUpgrades.Add(existingUnit.Id, unitInstance.Upgrades[j]);
+                            boughtUpgrades.Add(new KeyValuePair<string, string>(existingUnit.Id, unitInstance.Upgrades[j]));
                         }
                     }
 
