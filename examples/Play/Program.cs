@@ -16,13 +16,13 @@ public static class Program
         var data = "save";
         var scene = "boot";
 
-        for (int i = 0; i + 1 < args.Length; i += 2)
+        for (int i = 0; i < args.Length; i += 2)
         {
-            if (args[i] == "--data")
+            if (args[i] == "--data" && i + 1 < args.Length)
             {
                 data = args[i + 1];
             }
-            else if (args[i] == "--scene")
+            else if (args[i] == "--scene" && i + 1 < args.Length)
             {
                 scene = args[i + 1];
             }

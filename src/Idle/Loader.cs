@@ -79,16 +79,18 @@ namespace Idle
         private IEnumerator DownloadViaWebRequest(string url, Action<string> onFinish, Action<long, string> onError)
         {
             url = URLAntiCacheRandomizer(url);
-            UnityWebRequest www = UnityWebRequest.Get(url);
-            yield return www.SendWebRequest();
+            using (UnityWebRequest www = UnityWebRequest.Get(url))
+            {
+                yield return www.SendWebRequest();
 
-            if (www.isNetworkError || www.isHttpError)
-            {
-                onError(www.responseCode, www.error);
-            }
-            else
-            {
-                onFinish(www.downloadHandler.text);
+                if (www.isNetworkError || www.isHttpError)
+                {
+                    onError(www.responseCode, www.error);
+                }
+                else
+                {
+                    onFinish(www.downloadHandler.text);
+                }
             }
         }
 

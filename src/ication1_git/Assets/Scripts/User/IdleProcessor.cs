@@ -151,6 +151,7 @@ namespace Idle.User
                     context.GameFinished = true;
 
                     double boostFightCount = Math.Floor(context.IdleDuration / (double)(battleTimeLimit * 1000));
+                    boostFightCount = Math.Min(context.World.Settings.MaxIdleBattles - context.FightFinishedCounter, boostFightCount);
                     reward = context.GetFightReward(fight, (int)boostFightCount);
                     context.AccumulatedReward.Add(reward);
 
