@@ -13,7 +13,7 @@ public static partial class Tables
         Engine.Prefabs["UnitManagementFactory.unitItemPrefab"] = UnitItem;
         Engine.Prefabs["UnitManagementFactory.unitUpgradeItemPrefab"] = () => Engine.Declare("UnitUpgradeItem", typeof(RectTransform), typeof(UnitUpgradeItem));
         Engine.Prefabs["UnitManagementFactory.generalUpgradeItemPrefab"] = () => Engine.Declare("GeneralUpgradeItem", typeof(RectTransform), typeof(GeneralUpgradeItem));
-        Engine.Prefabs["UnitManagementFactory.levelBarSegmentPrefab"] = () => Engine.Declare("LevelBarSegment", typeof(RectTransform), typeof(Image), typeof(Animator), typeof(LevelBarSegment));
+        Engine.Prefabs["UnitManagementFactory.levelBarSegmentPrefab"] = LevelBarSegment;
 
         const string path = "Canvas/GameUi/unitManagement";
         var panel = Engine.Declare(path, typeof(Canvas), typeof(Animator), typeof(UnitManagementController),
@@ -39,6 +39,13 @@ public static partial class Tables
         Part<TextMeshProUGUI>(controller, "unlockNameText", path + "/unitContainer/unlockItem/unlockNameText");
         Part<TextMeshProUGUI>(controller, "unlockCostText", path + "/unitContainer/unlockItem/unlockCostText");
         Part<CmButton>(controller, "unlockButton", path + "/unitContainer/unlockItem/unlockButton");
+    }
+
+    private static void LevelBarSegment()
+    {
+        var segment = Engine.Declare("LevelBarSegment", typeof(RectTransform), typeof(Image), typeof(Animator), typeof(LevelBarSegment)).GetComponent<LevelBarSegment>();
+        Engine.Set(segment, "active", Color.green);
+        Engine.Set(segment, "inactive", Color.white);
     }
 
     private static void UnitItem()

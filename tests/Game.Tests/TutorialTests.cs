@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Idle;
 using Newtonsoft.Json.Linq;
@@ -8,32 +9,45 @@ using Xunit;
 public class TutorialTests
 {
     [Fact]
-    public void ANewPlayerGoesThroughTheStepsInOrderAndEachFinishedStepIsSaved()
+    public void ANewPlayerGoesThroughTheStepsInOrderAndEachFinishedStepIsSavedOnADeviceWithADecimalComma()
     {
-        using (var run = GameRun.InBattle(tutorial: null))
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
         {
-            Assert.False(PlayerPrefs.HasKey("tutorial"));
-            run.Until(() => run.Shows("WELCOME, COMMANDER"));
-            Assert.False(Engine.Tap("knight"));
-            Tap(run, "WELCOME, COMMANDER");
-            run.Until(() => PlayerPrefs.HasKey("tutorial"));
-            Assert.Equal("Swipe", Step());
+            using (var run = GameRun.InBattle(tutorial: null))
+            {
+                Assert.False(PlayerPrefs.HasKey("tutorial"));
+                run.Until(() => run.Shows("WELCOME, COMMANDER"));
+                Assert.False(Engine.Tap("knight"));
+                Tap(run, "WELCOME, COMMANDER");
+                run.Until(() => PlayerPrefs.HasKey("tutorial"));
+                Assert.Equal("Swipe", Step());
 
-            run.Until(() => run.Shows("SWIPE ACROSS THE SLIDER"));
-            SwipeUntil(run, () => Step() == "Artifact");
+                run.Until(() => run.Shows("SWIPE ACROSS THE SLIDER"));
+                SwipeUntil(run, () => Step() == "Artifact");
 
-            run.Until(() => run.Shows("TAP THE KNIGHT"));
-            Assert.True(Engine.Tap("archer"));
-            run.Seconds(1f);
-            Assert.Equal("Artifact", Step());
-            Assert.True(Engine.Tap("knight"));
-            run.Until(() => run.Shows("STOP THE SLIDER ON THE KNIGHT'S ARTIFACT"));
-            SwipeUntil(run, () => Step() == "Boss");
+                run.Until(() => run.Shows("TAP THE KNIGHT"));
+                Assert.True(Engine.Tap("archer"));
+                run.Seconds(1f);
+                Assert.Equal("Artifact", Step());
+                Assert.True(Engine.Tap("knight"));
+                run.Until(() => run.Shows("STOP THE SLIDER ON THE KNIGHT'S ARTIFACT"));
+                SwipeUntil(run, () => Step() == "Boss");
 
-            Assert.True(Root.Instance.Session.Player.Progress.Fight < 3);
-            run.Until(() => run.Shows("A BOSS!"), 60f);
-            Assert.Equal(3, Root.Instance.Session.Player.Progress.Fight);
-            Assert.DoesNotContain(Engine.Errors, x => x.Contains("Tutorial"));
+                Assert.True(Root.Instance.Session.Player.Progress.Fight < 3);
+                run.Until(() => run.Shows("A BOSS!"), 60f);
+                Assert.Equal(3, Root.Instance.Session.Player.Progress.Fight);
+                var left = 1.0;
+                UnityEngine.Object.FindObjectOfType<BattleState>().Battle.Actions.TotalDamageChanged += x => left = (x.Fight.BossHP - x.DamageDealt) / x.Fight.BossHP;
+                run.Until(() => run.Shows("HALF OF ITS HEALTH IS GONE"), 60f);
+                Assert.True(left < 0.5);
+                Assert.DoesNotContain(Engine.Errors, x => x.Contains("Tutorial"));
+            }
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
         }
     }
 

@@ -1,8 +1,10 @@
 using System.Linq;
 using Idle;
+using Idle.Ui;
 using Idle.User;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class UnitPanelTests
@@ -104,6 +106,9 @@ public class UnitPanelTests
                 Assert.Equal(step % 4, Unit("archer").SubLevel);
                 Assert.Equal(hp + Helper.ComputeUnitTotalHp(Unit("archer")) - total, Unit("archer").HP, 6);
             }
+
+            run.Seconds(0.5f);
+            Assert.All(Object.FindObjectsOfType<LevelBarSegment>(), x => Assert.Equal(Color.white, x.GetComponent<Image>().color));
 
             Assert.Equal(2, Unit("archer").Level);
             Assert.True(Count("UnitItem", "levelText: 2") > 0);

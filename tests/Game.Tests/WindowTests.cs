@@ -115,12 +115,14 @@ public class WindowTests : IDisposable
     }
 
     [Fact]
-    public void OptionsTogglesSaveMusicAndSoundInPrefsAndSetTheSoundEngines()
+    public void OptionsTogglesSaveMusicAndSoundInPrefsAndSetTheSoundEnginesAndSupportOpensAnEscapedMailLink()
     {
         run.Click("PlayButton");
         run.Until(() => run.Shows("exitButton"));
         run.Click("exitButton");
         Assert.Contains(Engine.Look(), x => x.EndsWith("OptionsWindow(Clone)/versionText: 0.0.3 (231) - Live"));
+        run.Click("supportButton");
+        Assert.Contains("[open url] mailto:" + Session.World.Links.SupportEmail + "?subject=Slider%20Heroes%20support&body=Please%20describe%20your%20problem%3A", output.ToString());
 
         run.Click("musicToggle");
         run.Click("soundToggle");

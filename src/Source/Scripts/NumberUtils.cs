@@ -58,25 +58,25 @@ namespace Idle
         {
             var numb = number;
             var convertedValue = Math.Round(numb / tValue, decimals);
-            if (convertedValue > 1)
+            if (convertedValue >= 1)
             {
                 return string.Format("{0}T", convertedValue);
             }
 
             convertedValue = Math.Round(numb / gValue, decimals);
-            if (convertedValue > 1)
+            if (convertedValue >= 1)
             {
                 return string.Format("{0}G", convertedValue);
             }
 
             convertedValue = Math.Round(numb / mValue, decimals);
-            if (convertedValue > 1)
+            if (convertedValue >= 1)
             {
                 return string.Format("{0}M", convertedValue);
             }
 
             convertedValue =Math.Round(numb / kValue, decimals);
-            if (convertedValue > 1)
+            if (convertedValue >= 1)
             {
                 return string.Format("{0}k", convertedValue);
             }

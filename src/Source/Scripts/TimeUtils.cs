@@ -57,8 +57,8 @@ namespace Idle
 
         public static string GetTimeFormatForKnock(TimeSpan timeSpan)
         {
-            if (timeSpan.Minutes > 0)
-                return $"{timeSpan.Minutes}:{timeSpan.Seconds}";
+            if (timeSpan.TotalMinutes >= 1)
+                return $"{(int)timeSpan.TotalMinutes}:{timeSpan.Seconds:00}";
 
             return $"{timeSpan.Seconds}";
         }

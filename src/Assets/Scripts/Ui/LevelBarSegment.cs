@@ -46,16 +46,16 @@ namespace Idle.Ui
             {
                 if (!highlighted)
                 {
-                    yield return this.StartCoroutine(Interpolate(this.inactive, 0.1f));
+                    yield return Interpolate(this.inactive, 0.1f);
                 }
                 else
                 {
                     if (toHighlight)
                     {
-                        yield return this.StartCoroutine(Interpolate(Color.yellow, 0.1f));
+                        yield return Interpolate(Color.yellow, 0.1f);
                         yield return new WaitForSeconds(0.05f);
                     }
-                    yield return this.StartCoroutine(Interpolate(this.active, 0.2f));
+                    yield return Interpolate(this.active, 0.2f);
                 }
             }
             else

@@ -91,8 +91,8 @@ namespace Idle.Ui
         {
             string address = string.Format("mailto:{0}?subject={1}&body={2}", 
                                            Root.Instance.Session.World.Links.SupportEmail, 
-                                           Root.Instance.Services.Resolve<IText>().GetNonCapitalizedText("STR_SUPPORT_EMAIL_SUBJECT"), 
-                                           Root.Instance.Services.Resolve<IText>().GetNonCapitalizedText("STR_SUPPORT_EMAIL_BODY"));
+                                           Uri.EscapeDataString(Root.Instance.Services.Resolve<IText>().GetNonCapitalizedText("STR_SUPPORT_EMAIL_SUBJECT")), 
+                                           Uri.EscapeDataString(Root.Instance.Services.Resolve<IText>().GetNonCapitalizedText("STR_SUPPORT_EMAIL_BODY")));
             Application.OpenURL(address);
         }
 

@@ -133,6 +133,7 @@ namespace Idle.Tutorial
             this.arrow.transform.parent = null;
             this.arrow.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
             this.arrow.transform.position = go.transform.position + offset;
+            this.arrow.transform.localScale = Vector3.one * scale;
             this.arrow.transform.localEulerAngles = new Vector3(0, 0, rotation);
         }
 

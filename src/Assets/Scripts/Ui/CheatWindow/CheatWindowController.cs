@@ -78,7 +78,10 @@ namespace Idle.Ui
         public void HandleSetFight()
         {
             string level = view.GetFightInputFieldValue();
-            Cheat.JumpToLevel(int.Parse(level));
+            if (int.TryParse(level, out int fight))
+            {
+                Cheat.JumpToLevel(fight);
+            }
         }
 
         public void HandleClose()

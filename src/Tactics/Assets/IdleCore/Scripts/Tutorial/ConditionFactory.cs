@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using Brivabex;
 using UnityEngine;
 
@@ -21,7 +22,7 @@ namespace Idle.Tutorial
             }
             else if (conditionType == ConditionType.WaitForBossHpHealth)
             {
-                yield return StartCoroutine(new WaitForBossHpHealth(float.Parse(param[0]), tools));
+                yield return StartCoroutine(new WaitForBossHpHealth(float.Parse(param[0], CultureInfo.InvariantCulture), tools));
             }
             else if (conditionType == ConditionType.WaitForButtonClick)
             {
@@ -29,7 +30,7 @@ namespace Idle.Tutorial
             }
             else if (conditionType == ConditionType.Wait)
             {
-                yield return StartCoroutine(new Wait(float.Parse(param[0]), tools));
+                yield return StartCoroutine(new Wait(float.Parse(param[0], CultureInfo.InvariantCulture), tools));
             }
             else if (conditionType == ConditionType.WaitForUnitSelection)
             {

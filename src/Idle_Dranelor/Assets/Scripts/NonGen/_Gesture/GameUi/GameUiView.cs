@@ -154,7 +154,7 @@ namespace Idle.Gesture
 
             addingCoins = true;
             yield return StartCoroutine(Brivabex.Utils.Iterate((double)startValue, (double)endValue, 0.1f,
-                value => SetCoins((int)value)));
+                value => SetCoins(value)));
 
             addingCoins = false;
         }
