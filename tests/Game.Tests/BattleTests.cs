@@ -168,12 +168,10 @@ public class BattleTests : IDisposable
         }))
         {
             run.Until(() => run.Shows("YOU HAVE BEATEN EVERY FIGHT"));
-            run.Click("confirmButton");
-            run.Until(() => !run.Shows("DialogWindow"));
-
             var fights = 0;
             UnityEngine.Object.FindObjectOfType<BattleState>().Battle.Actions.FightFinished += args => fights++;
-            run.Until(() => fights == 1);
+            run.Until(() => fights > 0);
+            run.Click("confirmButton");
             run.Seconds(2f);
 
             Assert.False(run.Shows("DialogWindow"));

@@ -21,6 +21,7 @@ namespace Idle.Battle {
             this.randomGenerator = new Random();
             this.context = context;
 
+            Root.Instance.ApplicationReset -= HandleReset;
             Root.Instance.ApplicationReset += HandleReset;
         }
 
@@ -97,7 +98,7 @@ namespace Idle.Battle {
             RemoveReward(segmentsRewards.IndexOf(reward));
         }
 
-        private void HandleReset() {
+        private static void HandleReset() {
             FirstAttackGenerated = false;
         }
     }

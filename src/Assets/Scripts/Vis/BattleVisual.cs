@@ -111,6 +111,11 @@ namespace Idle.Vis
             
             yield return new WaitForSeconds(delay);
             
+            if (visual == null)
+            {
+                yield break;
+            }
+
             StartCoroutine(ScriptingController.Instance.CallBossToBattle(visual, startEndPosition.Key, startEndPosition.Value));
             
             yield return new WaitForSeconds(0.2f);
@@ -614,7 +619,10 @@ namespace Idle.Vis
             events.UnitAdded -= HandlePlayerUnitAdded;
             events.UnitLeveledUp -= HandleUnitLeveledUp;
             events.UnitsHired -= HandleUnitsHired;
+            events.UnitHPChanged -= HandlePlayerUnitChangedHP;
             events.BossFightRewardAdded -= HandleBossFigtRewardAdded;
+
+            gameUi.HireManagement.StatusChanged -= HandleHireManagementUiChanged;
             
             
             battle.Actions.FightStarted -= HandleFightStarted;
@@ -644,6 +652,7 @@ namespace Idle.Vis
             battle.Actions.EnemyUnitCreated -= HandleEnemyUnitCreated;
             battle.Actions.PlayerUnitAttackDealt -= HandlePlayerUnitAttackDealt;
             battle.Actions.EnemyUnitAttackDealt -= HandleEnemyUnitAttackDealt;
+            battle.Actions.EnemyUnitKilled -= HandleEnemyUnitKilled;
             battle.Actions.PlayerUnitKnockedOut -= HandlePlayerUnitKnockedOut;
             battle.Actions.PlayerUnitRevived -= HandlePlayerUnitRevived;
 

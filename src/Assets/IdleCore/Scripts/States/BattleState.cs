@@ -132,6 +132,7 @@ namespace Idle
         {
             if (!Root.Instance.Services.Resolve<IPrefs>().HasKey("gamefinishedwindowshown"))
             {
+                Root.Instance.Services.Resolve<IPrefs>().Save("gamefinishedwindowshown", true);
                 Ui.DialogWindowController.Show(
                     Root.Instance.Services.Resolve<Brivabex.Sl.IText>().GetText("STR_END_GAME"),
                     Ui.DialogSettings.DefaultConfirmation(),
@@ -148,6 +149,7 @@ namespace Idle
 
         public void Exit()
         {
+            UnregisterHandlers();
             Battle = null;
             System.GC.Collect();
         }

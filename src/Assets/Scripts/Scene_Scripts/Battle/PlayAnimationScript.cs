@@ -44,7 +44,7 @@ namespace Idle
                 if (IsAnimatorPlaying())
                 {
                     if (animator.GetCurrentAnimatorStateInfo(0).IsName(stateName))
-                        yield return 0;
+                        continue;
                   
                 }
                 break;
@@ -55,7 +55,7 @@ namespace Idle
 
 		bool IsAnimatorPlaying()
 		{
-			return animator.GetCurrentAnimatorStateInfo(0).length > animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+			return animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1;
 		}
 
 	}

@@ -38,7 +38,7 @@ namespace Idle.Vis
 		public IEnumerator PlayAnimation(GameObject go, string animName, string animState, float speed)
 		{
 			var script = go.AddComponent<PlayAnimationScript>();
-			script.Set(animName, animState);
+			script.Set(animName, animState, speed);
 			yield return StartCoroutine( script.Run() );
 		}
 	}

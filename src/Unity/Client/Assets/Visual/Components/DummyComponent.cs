@@ -25,7 +25,11 @@ namespace Idle.Vis
         
         public static DummyComponent Create(string id, Visual visual)
         {
-            DummyComponent comp = visual.gameObject.GetComponent<DummyComponent>() ?? visual.gameObject.AddComponent<DummyComponent>();
+            DummyComponent comp = visual.gameObject.GetComponent<DummyComponent>();
+            if (comp == null)
+            {
+                comp = visual.gameObject.AddComponent<DummyComponent>();
+            }
             comp.CreateInit(visual, id);
             
             return comp;

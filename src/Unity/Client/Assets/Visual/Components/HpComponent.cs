@@ -13,7 +13,11 @@ namespace Idle.Vis
 
         public static HpComponent Create(string id, Visual visual)
         {
-            HpComponent comp = visual.gameObject.GetComponent<HpComponent>() ?? visual.gameObject.AddComponent<HpComponent>();
+            HpComponent comp = visual.gameObject.GetComponent<HpComponent>();
+            if (comp == null)
+            {
+                comp = visual.gameObject.AddComponent<HpComponent>();
+            }
             comp.CreateInit(visual, id);
 
             return comp;

@@ -20,7 +20,11 @@ namespace Idle.Vis
 
         public static PoiComponent Create(string id, Visual visual)
         {
-            PoiComponent comp = visual.gameObject.GetComponentInChildren<PoiComponent>() ?? visual.gameObject.AddComponent<PoiComponent>();
+            PoiComponent comp = visual.gameObject.GetComponentInChildren<PoiComponent>();
+            if (comp == null)
+            {
+                comp = visual.gameObject.AddComponent<PoiComponent>();
+            }
             comp.CreateInit(visual, id);
 
             return comp;
@@ -30,7 +34,10 @@ namespace Idle.Vis
         {
             Transform foundTransform = transformList.Find(x => x.name == name);
 
-            foundTransform = Visual.transform.Find(PoiLocationInsideVisual + "/" + name);
+            if (foundTransform == null)
+            {
+                foundTransform = Visual.transform.Find(PoiLocationInsideVisual + "/" + name);
+            }
 
             Dbg.Get().Assert(foundTransform != null, "No transform named " + name + " found in visual " + Visual.Id);
             return foundTransform;

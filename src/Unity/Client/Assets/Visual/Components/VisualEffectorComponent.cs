@@ -23,7 +23,11 @@ namespace Idle.Vis
 
         public static VisualEffectorComponent Create(string id, Visual visual)
         {
-            VisualEffectorComponent comp = visual.gameObject.GetComponent<VisualEffectorComponent>() ?? visual.gameObject.AddComponent<VisualEffectorComponent>();
+            VisualEffectorComponent comp = visual.gameObject.GetComponent<VisualEffectorComponent>();
+            if (comp == null)
+            {
+                comp = visual.gameObject.AddComponent<VisualEffectorComponent>();
+            }
             comp.CreateInit(visual, id);
 
             return comp;

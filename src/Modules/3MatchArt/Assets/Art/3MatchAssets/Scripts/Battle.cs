@@ -126,6 +126,7 @@ namespace Idle.Battle
 
                     slideComponent.SetRewardGenerator(artifactGenerator, settings);
 
+                    artifactManager.ArtifactCounterChanged -= slideComponent.HandleRewardCounterChanged;
                     artifactManager.ArtifactCounterChanged += slideComponent.HandleRewardCounterChanged;
 
                     artifactManager.ActivateArtifactCollecting(unitId, artifactGenerator);

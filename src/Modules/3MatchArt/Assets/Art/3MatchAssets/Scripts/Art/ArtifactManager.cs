@@ -94,7 +94,7 @@ namespace Idle.Battle.Art
                     } else
                     {
 
-                        if (currentProgression != null && currentProgression.UnitId == artifact.ArtifactId)
+                        if (currentProgression != null && currentProgression.UnitId == units[i].Id)
                         {
                             generator.Clear();
                             currentProgression.Evolution = 0;
