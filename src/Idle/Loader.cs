@@ -22,14 +22,14 @@ namespace Idle
         public IEnumerator Load<T>(Action<T, string> onFinished, Action<long, string> onError)
         {
             string jsonText = null;
-            long respondeCode = -1;
-            string errorMesage = string.Empty;
+            long responseCode = -1;
+            string errorMessage = string.Empty;
             yield return StartCoroutine(DownloadViaWebRequest(Url,
                 (result) => { jsonText = result; },
                 (code, message) =>
                 {
-                    respondeCode = code;
-                    errorMesage = message;
+                    responseCode = code;
+                    errorMessage = message;
                 }));
 
             if (string.IsNullOrEmpty(jsonText))
@@ -48,7 +48,7 @@ namespace Idle
 
             if (jsonText == null)
             {
-                onError(respondeCode, errorMesage);
+                onError(responseCode, errorMessage);
             }
             else
             {

@@ -11,7 +11,7 @@ namespace Net
 {
     public class ServerConnection : MonoGod
     {
-        private const string DONUT = "hmac key";
+        private const string HmacKey = "hmac key";
         private string url;
 
         public void Initialize(string url)
@@ -62,7 +62,7 @@ namespace Net
 		{
 			var form = new WWWForm();
 			form.AddField("data", data);
-			form.AddField("sig", HmacSHA1.CreateToken(data, ServerConnection.DONUT));
+			form.AddField("sig", HmacSHA1.CreateToken(data, ServerConnection.HmacKey));
 			form.AddField("bundle_code", 0);
 			return WwwRequests.CreateServerPostRequest(url, form);
 		}
@@ -101,26 +101,26 @@ namespace Net
 		{
 			var errorCode = (int)www.responseCode;
 			switch (errorCode) {
-				case 903:
-				case 904:
+				case ErrorCodes.SIGNATURE_ERR:
+				case ErrorCodes.VERSION_ERR:
 					Debug.LogWarning("signature error");
 					break;
-				case 900:
+				case ErrorCodes.AUTH_ERR:
 					Debug.LogWarning("auth error");
 					break;
-				case 500:
+				case ErrorCodes.INTERNAL_ERR:
 					Debug.LogWarning("internal error");
 					break;
-				case 902:
+				case ErrorCodes.PROCESSING_ERR:
 					Debug.LogWarning("processing error");
 					break;
-				case 901:
+				case ErrorCodes.DATA_ERR:
 					Debug.LogWarning("data error");
 					break;
-				case 501:
+				case ErrorCodes.WRONG_RESPONSE:
 					Debug.LogWarning("wrong response");
 					break;
-				case 502:
+				case ErrorCodes.WORLD_DOWNLOAD_ERR:
 					Debug.LogWarning("world download error");
 					break;
 				default:

@@ -125,21 +125,21 @@ namespace Idle.User
             UnitInstance unitInstance = GetRequiredPlayerUnit(unitId);
             var unitUpgradesUnlocked = GetUnlockedUnitUpgrades(unitId);
 
-            List<UnitUpgrade> unitsCost = new List<UnitUpgrade>();
+            List<UnitUpgrade> upgradesWhichCanBuy = new List<UnitUpgrade>();
             for (int i = 0; i < unitUpgradesUnlocked.Count; ++i)
             {
                 if (CanBuyUnitUpgrade(unitInstance, unitUpgradesUnlocked[i]))
                 {
-                    unitsCost.Add(unitUpgradesUnlocked[i]);
+                    upgradesWhichCanBuy.Add(unitUpgradesUnlocked[i]);
                 }
             }
 
-            return unitsCost;
+            return upgradesWhichCanBuy;
         }
 
         public List<UnitInstance> GetUnitsWhichCanBuyUpgrades()
         {
-            var unitsCost = new List<UnitInstance>();
+            var unitsWhichCanBuyUpgrades = new List<UnitInstance>();
             for (int i = 0; i < player.Team.Units.Count; ++i)
             {
                 UnitInstance unitInstance = player.Team.Units[i];
@@ -148,13 +148,13 @@ namespace Idle.User
                 {
                     if (CanBuyUnitUpgrade(unitInstance, unitUpgradesUnlocked[j]))
                     {
-                        unitsCost.Add(unitInstance);
+                        unitsWhichCanBuyUpgrades.Add(unitInstance);
                         break;
                     }
                 }
             }
 
-            return unitsCost;
+            return unitsWhichCanBuyUpgrades;
         }
 
         public List<GeneralUpgrade> GetGeneralUpgradesWhichCanBuy()
@@ -174,16 +174,16 @@ namespace Idle.User
 
         public List<string> GetUnitsWhichCanBeHired()
         {
-            List<string> unitsCost = new List<string>();
+            List<string> unitsWhichCanBeHired = new List<string>();
             for (int i = 0; i < player.Team.Units.Count; ++i)
             {
                 if (CanHireUnit(player.Team.Units[i].Id))
                 {
-                    unitsCost.Add(player.Team.Units[i].Id);
+                    unitsWhichCanBeHired.Add(player.Team.Units[i].Id);
                 }
             }
 
-            return unitsCost;
+            return unitsWhichCanBeHired;
         }
 
         public bool IsTeamFullyOptimizedByArtefacts()
@@ -401,7 +401,7 @@ namespace Idle.User
             return hp;
         }
 
-        public double ComputeUnitBaselHp(UnitInstance unit)
+        public double ComputeUnitBaseHp(UnitInstance unit)
         {
             float hp = unit.Definition.GetLevel(unit.Level - 1).HP;
             if (unit.SubLevel > 0)
@@ -413,7 +413,7 @@ namespace Idle.User
             return hp;
         }
 
-        public double ComputeUnitBaselHp(string unitId, int level, int subLevel)
+        public double ComputeUnitBaseHp(string unitId, int level, int subLevel)
         {
             var unitDef = world.Units[unitId];
             float hp = unitDef.GetLevel(level - 1).HP;
@@ -463,12 +463,12 @@ namespace Idle.User
             return new IdleProcessor().ProcessIdle(idleDuration, player, world, this);
         }
 
-        public bool IsUnitKnockeOut(string unitId)
+        public bool IsUnitKnockedOut(string unitId)
         {
-            return IsUnitKnockeOut(GetRequiredPlayerUnit(unitId));
+            return IsUnitKnockedOut(GetRequiredPlayerUnit(unitId));
         }
 
-        public bool IsUnitKnockeOut(UnitInstance unit)
+        public bool IsUnitKnockedOut(UnitInstance unit)
         {
             return unit.HP <= 0;
         }

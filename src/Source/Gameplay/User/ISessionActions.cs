@@ -25,6 +25,6 @@ namespace Idle.User
         void SetUnitHP(string unitId, double hp, Action<EmptyResponse> onResponse);
         void KnockOutUnit(string unitId, Action<EmptyResponse> onResponse);
         void ReviveUnit(string unitId, Action<EmptyResponse> onResponse);
-        void SetFightCheat(int fighIndex, Action<EmptyResponse> onResponse);
+        void SetFightCheat(int fightIndex, Action<EmptyResponse> onResponse);
     }
 }

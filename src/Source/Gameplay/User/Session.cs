@@ -14,7 +14,7 @@ namespace Idle.User
         private IServer localServer;
         private readonly ILoader worldLoader;
         private readonly ILoader textLoader;
-        private readonly IWorldConverter worldCoverter;
+        private readonly IWorldConverter worldConverter;
         private readonly IErrorHandler errorHandler;
         public Data.World World { get; private set; }
 
@@ -29,7 +29,7 @@ namespace Idle.User
             this.Idler = idler;
             this.worldLoader = worldLoader;
             this.textLoader = textsLoader;
-            this.worldCoverter = converter;
+            this.worldConverter = converter;
             this.errorHandler = errorHandler;
 
             this.Player = new Player();
@@ -102,7 +102,7 @@ namespace Idle.User
             }
 
             // Convert world definitions into internal version
-            this.World = this.worldCoverter.Convert(this.World);
+            this.World = this.worldConverter.Convert(this.World);
 
             this.localServer = UnityEngine.Object.FindObjectOfType<LocalServer>();
             yield return StartCoroutine(this.localServer.Initialize(Root.Instance.Services.Resolve<Brivabex.IPrefs>(), this.World));

@@ -11,8 +11,8 @@ namespace Net.Utils
             Encoding encoding = Encoding.UTF8;
             byte[] keyByte = encoding.GetBytes(secret);
             byte[] messageBytes = encoding.GetBytes(message);
-            HMACSHA1 sha256 = new HMACSHA1(keyByte);
-            byte[] hashmessage = sha256.ComputeHash(messageBytes);
+            HMACSHA1 hmac = new HMACSHA1(keyByte);
+            byte[] hashmessage = hmac.ComputeHash(messageBytes);
             return Convert.ToBase64String(hashmessage);
         }
     }

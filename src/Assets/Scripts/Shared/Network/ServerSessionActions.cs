@@ -139,9 +139,9 @@ namespace Idle.User
             ProcessActionRequest(new ReviveUnitRequest(unitId), onResponse);
         }
 
-        public void SetFightCheat(int fighIndex, Action<EmptyResponse> onResponse)
+        public void SetFightCheat(int fightIndex, Action<EmptyResponse> onResponse)
         {
-            ProcessActionRequest(new SetFightCheatRequest(fighIndex), onResponse);
+            ProcessActionRequest(new SetFightCheatRequest(fightIndex), onResponse);
         }
 
 

@@ -69,7 +69,7 @@ namespace Idle.Vis
             uiComponent = Visual.Components.FindComponent<UiComponent>("UiComponent", true);
             hpBarComponent = Visual.Components.FindComponent<HpBarComponent>("HpBar", true);
             artifactComponent = Visual.Components.FindComponent<ArtifactSingleSelectorComponent>("ArtifactSingleSelector", true);
-            SetActive(Root.Instance.Session.Helper.IsUnitKnockeOut(Visual.Id));
+            SetActive(Root.Instance.Session.Helper.IsUnitKnockedOut(Visual.Id));
             GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder = Visual.GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder+3;
             
             Vector3 parentScale = Visual.transform.lossyScale;
