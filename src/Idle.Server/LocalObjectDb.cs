@@ -64,8 +64,7 @@ namespace Idle.Server {
 		}
 
 		public void Save() {
-			var obj = Utils.DefaultJsonSerializer.ToJson(objects);
-			prefs.Save("database", obj);
+			prefs.Save("database", Utils.DefaultJsonSerializer.ToJson(objects));
 		}
 
 		public bool ExistsEntity(string id) {

@@ -13,7 +13,7 @@ namespace Idle.Server
 		{
 			this.db = db;
 			this.Prefs = prefs;
-			Helper = new Helper(() => db.GetEntity<Player>("player"), () => db.GetEntity<World>("world"));
+			Helper = new Helper(() => db.GetEntity<Player>(Const.DbEntity.Player), () => db.GetEntity<World>(Const.DbEntity.World));
 		}
 
 		public Helper Helper { get; private set; }
@@ -21,7 +21,7 @@ namespace Idle.Server
 
 		public Player CreateNewPlayer()
 		{
-			var world = db.GetEntity<World>("world");
+			var world = db.GetEntity<World>(Const.DbEntity.World);
 			var player = new Player();
 			player.GeneralUpgrades = new System.Collections.Generic.List<string>();
 			player.UnlockedUnits = new System.Collections.Generic.List<string>();
@@ -47,7 +47,7 @@ namespace Idle.Server
 
 		public UnitInstance CreateUnit(string id)
 		{
-			var world = db.GetEntity<World>("world");
+			var world = db.GetEntity<World>(Const.DbEntity.World);
 			var unit = new UnitInstance();
 			unit.Id = id;
 			unit.Definition = world.Units[id];

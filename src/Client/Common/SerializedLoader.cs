@@ -11,14 +11,11 @@ namespace Idle
 
 		public IEnumerator Load<T>(Action<T, string> onFinished, Action<long, string> onError)
 		{
-			var code = -1L;
-			var result = string.Empty;
 			if (string.IsNullOrEmpty(json)) {
-				onError(code, result);
+				onError(-1L, string.Empty);
 			}
 			else {
-				var obj = Utils.DefaultJsonSerializer.FromJson<T>(json);
-				onFinished(obj, json);
+				onFinished(Utils.DefaultJsonSerializer.FromJson<T>(json), json);
 			}
 			yield break;
 		}

@@ -18,8 +18,7 @@ namespace Idle.Server.Local
 
         public ServerResponse Handle(ActionRequest request)
         {
-            var resp = CustomHandle(request);
-            return resp;
+            return CustomHandle(request);
         }
 
         protected virtual ServerResponse CustomHandle(ActionRequest request)

@@ -16,77 +16,75 @@ namespace Idle
 
         public static string ConvertToSuffixNotationOld(double number, bool zeroDecimal = false)
         {
-            var numb = number;
-            var convertedValue = numb / tValue;
+            var convertedValue = number / tValue;
             if (convertedValue > 1)
             {
                 return string.Format("{0:0.0}T", convertedValue);
             }
 
-            convertedValue = numb / gValue;
+            convertedValue = number / gValue;
             if (convertedValue > 1)
             {
                 return string.Format("{0:0.0}G", convertedValue);
             }
 
-            convertedValue = numb / mValue;
+            convertedValue = number / mValue;
             if (convertedValue > 1)
             {
                 return string.Format("{0:0.0}M", convertedValue);
             }
 
-            convertedValue = numb / kValue;
+            convertedValue = number / kValue;
             if (convertedValue > 1)
             {
                 return string.Format("{0:0.0}k", convertedValue);
             }
 
-            if (numb < 1)
+            if (number < 1)
             {
-                return string.Format("{0:0.#}", numb);
+                return string.Format("{0:0.#}", number);
             }
 
             if (zeroDecimal)
             {
-                return string.Format("{0:0.0}", numb);
+                return string.Format("{0:0.0}", number);
             }
 
-            return string.Format("{0:0}", numb);
+            return string.Format("{0:0}", number);
         }
         
         public static string ConvertToSuffixNotation(double number, bool zeroDecimal = false, int decimals = 1)
         {
-            var numb = number;
-            var convertedValue = Math.Round(numb / tValue, decimals);
+            var convertedValue = Math.Round(number / tValue, decimals);
             if (convertedValue >= 1)
             {
                 return string.Format("{0}T", convertedValue);
             }
 
-            convertedValue = Math.Round(numb / gValue, decimals);
+            convertedValue = Math.Round(number / gValue, decimals);
             if (convertedValue >= 1)
             {
                 return string.Format("{0}G", convertedValue);
             }
 
-            convertedValue = Math.Round(numb / mValue, decimals);
+            convertedValue = Math.Round(number / mValue, decimals);
             if (convertedValue >= 1)
             {
                 return string.Format("{0}M", convertedValue);
             }
 
-            convertedValue =Math.Round(numb / kValue, decimals);
+            convertedValue =Math.Round(number / kValue, decimals);
             if (convertedValue >= 1)
             {
                 return string.Format("{0}k", convertedValue);
             }
 
-            if (numb < 1)
+            if (number < 1)
             {
-                return string.Format("{0:0.#}", numb);
+                return string.Format("{0:0.#}", number);
             }
 
-            return zeroDecimal ? $"{numb:0.0}" : $"{numb:0}";
+            return zeroDecimal ? $"{number:0.0}" : $"{number:0}";
         }
 
         public static string ConvertToSuffixNotation(this long number)

@@ -17,8 +17,7 @@ namespace Idle
 
         public static string InsertElementIconToText(string inputText, string elementName, float iconSize)
         {
-            var temp =  $"<sprite name=\"{elementName}\">";
-            return string.Format(inputText, temp);
+            return string.Format(inputText, $"<sprite name=\"{elementName}\">");
         }
     }
 }

@@ -55,7 +55,6 @@ namespace Idle
             {
                 Error = (sender, args) =>
                 {
-                    var obj = args.ErrorContext;
                 }
             };
 

@@ -180,7 +180,7 @@ namespace Idle.User
             Debug.Log("Battle time overal " + overalBattleTime + " = " + timeToBeatFight + " + " + extraTime);
 
             long fightTime = (long)(overalBattleTime * 1000);
-            context.IdleDuration -= (long)fightTime;
+            context.IdleDuration -= fightTime;
             if (context.IdleDuration < 0)
             {
                 Debug.Log("No time to finish normal fight " + context.Fight + " it would take " + overalBattleTime/60 + " minutes");
