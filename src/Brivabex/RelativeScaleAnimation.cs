@@ -68,14 +68,14 @@ namespace Brivabex
 
         float SetScaleInTime(float time)
         {
-            Vector3 vector3;
-            vector3.x = curveX.Evaluate(time);
-            vector3.y = curveY.Evaluate(time);
-            vector3.z = curveZ.Evaluate(time);
+            Vector3 scale;
+            scale.x = curveX.Evaluate(time);
+            scale.y = curveY.Evaluate(time);
+            scale.z = curveZ.Evaluate(time);
             TargetTransform.localScale = new Vector3(
-                originalScale.x * vector3.x,
-                originalScale.y * vector3.y,
-                originalScale.z * vector3.z);
+                originalScale.x * scale.x,
+                originalScale.y * scale.y,
+                originalScale.z * scale.z);
             return time;
         }
 

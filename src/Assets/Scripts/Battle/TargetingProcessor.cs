@@ -104,8 +104,7 @@ public class TargetingProcessor {
     }
 
     List<UnitManager.RuntimeEnemyUnit> Target_RandomMore(List<UnitManager.RuntimeEnemyUnit> enemies, int count) {
-        var randomIndexes = enemies.GetRandomElements(count);
-        return randomIndexes;
+        return enemies.GetRandomElements(count);
     }
 
     List<UnitManager.RuntimeEnemyUnit> Target_Strongest(List<UnitManager.RuntimeEnemyUnit> enemies) {

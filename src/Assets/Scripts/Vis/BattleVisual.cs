@@ -71,7 +71,7 @@ namespace Idle.Vis
             var vs = new List<Visual>();
             for (var i = 0; i < unitInstances.Count; i++)
             {
-                var vis =  (Visual)factory.CreateTeamUnit(unitInstances[i], battle);
+                var vis = factory.CreateTeamUnit(unitInstances[i], battle);
                 
                 vs.Add(vis);
                 playerUnits.Add(vis);
@@ -84,7 +84,7 @@ namespace Idle.Vis
 
         public void HandlePlayerUnitAdded(SessionEvents.UnitAddedArgs args)
         {
-            var vis =  (Visual)factory.CreateTeamUnit(args.UnitInstance, battle);
+            var vis = factory.CreateTeamUnit(args.UnitInstance, battle);
             var attackComponent = vis.Components.FindComponent<AttackComponent>("AttackComponent");
             attackComponent.AttackStarted += HandleVisualAttack;
             
@@ -239,7 +239,7 @@ namespace Idle.Vis
 
         private void HandleEnemyVisualDestroyed(Visual visual)
         {
-            var result = dyingEnemies.Remove(visual);
+            dyingEnemies.Remove(visual);
         }
 
         private void HandleUnitEvolved(BattleEvents.UnitEvolvedArgs args)
@@ -410,8 +410,8 @@ namespace Idle.Vis
 
             if (args.Revived)
             {
-                var dializComponent = visual.Components.FindComponent<KnockOutComponent>("KnockOut");
-                dializComponent.SetActive(false);
+                var knockOutComponent = visual.Components.FindComponent<KnockOutComponent>("KnockOut");
+                knockOutComponent.SetActive(false);
             }
         }
 
@@ -562,7 +562,7 @@ namespace Idle.Vis
             battle.ActivateArtifactCollecting(obj.Id);
         }
 
-        private void HandleBossFigtRewardAdded(SessionEvents.BossFightRewardAddedArgs args)
+        private void HandleBossFightRewardAdded(SessionEvents.BossFightRewardAddedArgs args)
         {
             Vector3 pos = new Vector3(2f, 1f);
             StartCoroutine(effects.PlayFlyingResourceAnimation(args.Reward, pos));
@@ -576,7 +576,7 @@ namespace Idle.Vis
             events.UnitLeveledUp += HandleUnitLeveledUp;
             events.UnitsHired += HandleUnitsHired;
             events.UnitHPChanged += HandlePlayerUnitChangedHP;
-            events.BossFightRewardAdded += HandleBossFigtRewardAdded;
+            events.BossFightRewardAdded += HandleBossFightRewardAdded;
 
             gameUi.HireManagement.StatusChanged += HandleHireManagementUiChanged;
             
@@ -620,7 +620,7 @@ namespace Idle.Vis
             events.UnitLeveledUp -= HandleUnitLeveledUp;
             events.UnitsHired -= HandleUnitsHired;
             events.UnitHPChanged -= HandlePlayerUnitChangedHP;
-            events.BossFightRewardAdded -= HandleBossFigtRewardAdded;
+            events.BossFightRewardAdded -= HandleBossFightRewardAdded;
 
             gameUi.HireManagement.StatusChanged -= HandleHireManagementUiChanged;
             

@@ -214,20 +214,20 @@ namespace Idle.Battle {
 		}
 
 		public void HandleUnitAdded(UnitInstance instance) {
-			RuntimePlayerUnit runtTimePlayerUnit = new RuntimePlayerUnit {
+			RuntimePlayerUnit runtimePlayerUnit = new RuntimePlayerUnit {
 				TimeToHit = (float)this.random.NextDouble() * instance.Definition.AttackInterval,
 				Id = instance.Id
 			};
-			PlayerUnits.Add(runtTimePlayerUnit);
+			PlayerUnits.Add(runtimePlayerUnit);
 		}
 
 		public void InitPlayerUnit(UnitInstance instance) {
-			RuntimePlayerUnit runtTimePlayerUnit = new RuntimePlayerUnit {
+			RuntimePlayerUnit runtimePlayerUnit = new RuntimePlayerUnit {
 				TimeToHit = (float)this.random.NextDouble() * instance.Definition.AttackInterval,
 				Id = instance.Id
 			};
-			PlayerUnits.Add(runtTimePlayerUnit);
-			PlayerUnitCreated(runtTimePlayerUnit);
+			PlayerUnits.Add(runtimePlayerUnit);
+			PlayerUnitCreated(runtimePlayerUnit);
 		}
 
 		public void DealLightningSpellDamage(int comboCounter) {

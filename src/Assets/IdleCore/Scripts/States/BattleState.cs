@@ -144,7 +144,7 @@ namespace Idle
         {
             UnregisterHandlers();
             Battle.Quit();
-            Root.Instance.States.Trigger("menu");
+            Root.Instance.States.Trigger(StateConst.Menu);
         }
 
         public void Exit()

@@ -322,8 +322,8 @@ namespace Idle.Vis
             }
             if(elementMultiplier>1f)
             {
-                var inseredTextWithIcon = "-" + NumberUtils.ConvertToSuffixNotation(count, true, 1) + " {0}";
-                PlayFlyingTextEffect(TextUtils.InsertElementIconToText(inseredTextWithIcon, attackerElement.ToString(), 3f), visual, color);
+                var insertedTextWithIcon = "-" + NumberUtils.ConvertToSuffixNotation(count, true, 1) + " {0}";
+                PlayFlyingTextEffect(TextUtils.InsertElementIconToText(insertedTextWithIcon, attackerElement.ToString(), 3f), visual, color);
             }
             else
             {

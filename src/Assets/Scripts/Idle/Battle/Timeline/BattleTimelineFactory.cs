@@ -3,8 +3,7 @@ using Idle.Data;
 namespace Idle.Battle.Timeline {
 	public static class BattleTimelineFactory {
 		public static TimeLineComponent Create(Fight fight, BattleContext context) {
-			TimeLineComponent timelineComponent = new TimeLineComponent();
-			return timelineComponent;
+			return new TimeLineComponent();
 		}
 	}
 }

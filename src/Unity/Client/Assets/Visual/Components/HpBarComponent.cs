@@ -8,13 +8,13 @@ namespace Idle.Vis
         [SerializeField] private SpriteRenderer elementIcon;
         private Animator animator;
         private Vector3 originalScale;
-        private float fullFilbarScaleX;
+        private float fullFillBarScaleX;
 
         protected override void AwakeMe()
         {
             animator = GetComponent<Animator>();
             originalScale = transform.lossyScale;
-            fullFilbarScaleX = fillBar.transform.localScale.x;
+            fullFillBarScaleX = fillBar.transform.localScale.x;
         }
 
         public static HpBarComponent Create(string id, Visual visual, GameObject prefab)
@@ -54,7 +54,7 @@ namespace Idle.Vis
         public void SetProgress(double progress)
         {
             Vector3 tempScale = fillBar.transform.localScale;
-            tempScale.x = (float) progress * fullFilbarScaleX;
+            tempScale.x = (float) progress * fullFillBarScaleX;
             fillBar.transform.localScale = tempScale;
             animator.SetTrigger("hit");
         }
