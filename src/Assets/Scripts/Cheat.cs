@@ -20,7 +20,7 @@ namespace Idle.Battle
         public static void DoubleResources(string name)
         {
             Root.Instance.Session.Actions.AddResources(name, Root.Instance.Session.Player.Account.Resources.Get(name) + 1,
-                (Action<EmptyResponse>) ((resp) => { }));
+                (resp) => { });
         }
 
         public static void DoubleAllResources()
@@ -28,7 +28,7 @@ namespace Idle.Battle
             List<KeyValuePair<string, double>> list = Root.Instance.Session.Player.Account.Resources.GetResourcesAsList();
             list.ForEach(x =>
                 Root.Instance.Session.Actions.AddResources(x.Key, x.Value + 1,
-                    (Action<EmptyResponse>) ((resp) => { }))
+                    (resp) => { })
             );
         }
 
@@ -37,7 +37,7 @@ namespace Idle.Battle
             List<KeyValuePair<string, double>> list = Root.Instance.Session.Player.Account.Resources.GetResourcesAsList();
             list.ForEach(x =>
                 Root.Instance.Session.Actions.AddResources(x.Key, Double.MaxValue - x.Value,
-                    (Action<EmptyResponse>) ((resp) => { }))
+                    (resp) => { })
             );
         }
     }

@@ -38,13 +38,13 @@ namespace Idle.Ui
 			contentGo.transform.localPosition = Vector3.zero;
 			contentGo.transform.localScale = Vector3.one;
 			
-			(contentGo.transform as RectTransform).offsetMax = (Vector2)Vector3.one;
-			(contentGo.transform as RectTransform).offsetMin = (Vector2)Vector3.zero;
+			(contentGo.transform as RectTransform).offsetMax = Vector3.one;
+			(contentGo.transform as RectTransform).offsetMin = Vector3.zero;
 		}
 
 		public void Init(Survey survey)
 		{
-			this.view.CoseButtonClicked += this.HandleClose;
+			this.view.CloseButtonClicked += this.HandleClose;
 			this.surveyController.SubmitAction += this.HandleSubmit;
 
 			this.view.SetTitle(this.textManager.GetText("STR_HELP_US_IMPROVE"));

@@ -55,7 +55,7 @@ namespace Idle.Ui
             }
 
             this.portrait.sprite = Root.Instance.Services.Resolve<Brivabex.Sl.IResource>()
-                .Load<Sprite>($"Sprites/GeneralUpgrades/{upgradeDef.Visual}");
+                .Load<Sprite>(PathConst.GeneralUpgradesPath + upgradeDef.Visual);
             this.upgradeName.text = this.text.GetText(upgradeDef.Name);
             this.description.text = this.text.GetText(upgradeDef.Description,
                 new []{"VALUE", ((int) (upgradeDef.Amount * 100)).ToString()});

@@ -12,7 +12,7 @@ namespace Idle.Ui {
 	public class SurveyWindowView : Brivabex.MonoGod
 	{
 
-		public event Action CoseButtonClicked;
+		public event Action CloseButtonClicked;
 
 		[SerializeField] private CmButton closeButton;
 		[SerializeField] private CmButton submitButton;
@@ -46,7 +46,7 @@ namespace Idle.Ui {
 
 		private void HandleCloseButton()
 		{
-			CoseButtonClicked?.Invoke();
+			CloseButtonClicked?.Invoke();
 		}
 	}
 }

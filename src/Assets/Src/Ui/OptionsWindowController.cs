@@ -34,7 +34,7 @@ namespace Idle.Ui
             view.SetSound(User.Options.IsSoundOn());
 
             view.ResetButtonClicked += HandleReset;
-            view.CoseButtonClicked += HandleClose;
+            view.CloseButtonClicked += HandleClose;
             view.SurveyButtonClicked += HandleSurvey;
             view.UpdatesButtonClicked += HandleUpdates;
             view.SupportButtonClicked += HandleSupport;

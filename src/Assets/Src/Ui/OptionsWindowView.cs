@@ -24,7 +24,7 @@ namespace Idle.Ui
 
         private Animator animator;
 
-        public event Action CoseButtonClicked;
+        public event Action CloseButtonClicked;
         public event Action ResetButtonClicked;
         public event Action SurveyButtonClicked;
         public event Action SupportButtonClicked;
@@ -46,10 +46,10 @@ namespace Idle.Ui
             helpButton.onClick.AddListener(HandleHelpButton);
             cheatButton.onClick.AddListener(HandleCheatButton);
             termsOfUseButton.onClick.AddListener(HandleTermsOfUseButton);
-            privacyPolicyButton.onClick.AddListener(HandlePrivacuPolicyButton);
+            privacyPolicyButton.onClick.AddListener(HandlePrivacyPolicyButton);
 
-            musicToggle.onValueChanged.AddListener(HandleMusicTogggle);
-            soundToggle.onValueChanged.AddListener(HandleSoundTogggle);
+            musicToggle.onValueChanged.AddListener(HandleMusicToggle);
+            soundToggle.onValueChanged.AddListener(HandleSoundToggle);
 
             animator = GetRequiredComponent<Animator>();
 
@@ -100,7 +100,7 @@ namespace Idle.Ui
             }
         }
 
-        void HandlePrivacuPolicyButton()
+        void HandlePrivacyPolicyButton()
         {
             if (PrivacyPolicyClicked != null)
             {
@@ -142,13 +142,13 @@ namespace Idle.Ui
 
         void HandleCloseButton()
         {
-            if (CoseButtonClicked != null)
+            if (CloseButtonClicked != null)
             {
-                CoseButtonClicked();
+                CloseButtonClicked();
             }
         }
 
-        void HandleMusicTogggle(bool state)
+        void HandleMusicToggle(bool state)
         {
             if (MusicStateChanged != null)
             {
@@ -156,7 +156,7 @@ namespace Idle.Ui
             }
         }
 
-        void HandleSoundTogggle(bool state)
+        void HandleSoundToggle(bool state)
         {
             if (SoundStateChanged != null)
             {

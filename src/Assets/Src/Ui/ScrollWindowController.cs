@@ -30,7 +30,7 @@ namespace Idle.Ui
             this.onClosed = onClosed;
 
             view.SetText(text);
-            view.CoseButtonClicked += HandleClose;
+            view.CloseButtonClicked += HandleClose;
 
         }
 

@@ -12,7 +12,7 @@ namespace Idle.Ui
 
         private Animator animator;
 
-        public event Action CoseButtonClicked;
+        public event Action CloseButtonClicked;
 
         protected override void AwakeMe()
         {
@@ -25,16 +25,16 @@ namespace Idle.Ui
             animator.SetTrigger("close");
         }
 
-        public void SetText(string version)
+        public void SetText(string text)
         {
-            mainText.text = version;
+            mainText.text = text;
         }
 
         void HandleCloseButton()
         {
-            if (CoseButtonClicked != null)
+            if (CloseButtonClicked != null)
             {
-                CoseButtonClicked();
+                CloseButtonClicked();
             }
         }
     }

@@ -9,7 +9,7 @@ namespace Idle
 {
     public class BootState : MonoGod, IAppState
     {
-        private const float MintBootTime = 3f;
+        private const float MinBootTime = 3f;
         private float startBootTime;
 
         public void Enter()
@@ -27,7 +27,7 @@ namespace Idle
         {
             Root.Instance.Services.Resolve<Brivabex.Sl.IText>()
                 .Load(Utils.DefaultJsonSerializer.FromJson<Brivabex.Data.Texts>(
-                    Resources.Load<TextAsset>("Texts/BuiltInTexts").text));
+                    Resources.Load<TextAsset>(PathConst.BuildInTextsPath).text));
             Session session = Root.Instance.Session ?? new Session(
                 new Loader(PathConst.LocalWorldPath, UrlConst.GetWorldUrl()),
                 new Loader(PathConst.LocalTextsPath, UrlConst.GetTextsUrl()),
@@ -47,7 +47,7 @@ namespace Idle
             Root.Instance.ApplicationQuit += session.HandleApplicationQuit;
             Root.Instance.ApplicationReset += session.HandleApplicationReset;
 
-            yield return new WaitForSeconds(Mathf.Max(0f, MintBootTime - (Time.fixedUnscaledTime - startBootTime)));
+            yield return new WaitForSeconds(Mathf.Max(0f, MinBootTime - (Time.fixedUnscaledTime - startBootTime)));
             Root.Instance.States.Trigger(StateConst.Menu);
         }
 

@@ -163,15 +163,15 @@ namespace Idle.Tutorial
 
     public class ShowDialog : CustomAction
     {
-        private readonly string maintText;
+        private readonly string mainText;
         private readonly string secondaryText;
         private readonly string faceName;
         private readonly bool left;
 
-        public ShowDialog(string maintText, string secondaryText, bool left, string faceName, Tools tools)
+        public ShowDialog(string mainText, string secondaryText, bool left, string faceName, Tools tools)
             : base(tools)
         {
-            this.maintText = maintText;
+            this.mainText = mainText;
             this.secondaryText = secondaryText;
             this.left = left;
             this.faceName = faceName;
@@ -179,23 +179,23 @@ namespace Idle.Tutorial
 
         public override IEnumerator Start()
         {
-            yield return this.tools.StartCoroutine(this.tools.Dialog.Show(this.maintText, this.secondaryText, this.left, this.faceName));
+            yield return this.tools.StartCoroutine(this.tools.Dialog.Show(this.mainText, this.secondaryText, this.left, this.faceName));
         }
     }
 
     public class ShowHighlight : CustomAction
     {
-        private readonly string gameObject;
+        private readonly string gameObjectName;
 
-        public ShowHighlight(string gameObject, Tools tools)
+        public ShowHighlight(string gameObjectName, Tools tools)
             : base(tools)
         {
-            this.gameObject = gameObject;
+            this.gameObjectName = gameObjectName;
         }
 
         public override IEnumerator Start()
         {
-            this.tools.ShowCircle(this.gameObject);
+            this.tools.ShowCircle(this.gameObjectName);
             yield break;
         }
     }

@@ -35,8 +35,8 @@ namespace Idle.Ui
             view.SetActions(
                 agreeAction: () => { onAgree(); },
                 exitAction: () => { Application.Quit(); },
-                termsOfUseAction: () => { Application.OpenURL("http://studio.example/termsofuse/sliderheroes"); },
-                privacyPolicyAction: () => { Application.OpenURL("http://studio.example/privacypolicy/sliderheroes"); });
+                termsOfUseAction: () => { Application.OpenURL(UrlConst.TermsOfUseUrl); },
+                privacyPolicyAction: () => { Application.OpenURL(UrlConst.PrivacyPolicyUrl); });
         }
 
         private void HandleClose()

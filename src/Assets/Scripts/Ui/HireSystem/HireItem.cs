@@ -58,8 +58,8 @@ namespace Idle.Ui
 
         public void Refresh(User.UnitInstance instance)
         {
-            buildingPortrait.sprite = Root.Instance.Services.Resolve<IResource>().Load<Sprite>("Sprites/BuildingPortraits/" + instance.Definition.Visual);
-            unitPortrait.sprite = Root.Instance.Services.Resolve<IResource>().Load<Sprite>("Sprites/Portraits/" + instance.Definition.Visual);
+            buildingPortrait.sprite = Root.Instance.Services.Resolve<IResource>().Load<Sprite>(PathConst.BuildingPortraitsPath + instance.Definition.Visual);
+            unitPortrait.sprite = Root.Instance.Services.Resolve<IResource>().Load<Sprite>(PathConst.UnitPortraitsPath + instance.Definition.Visual);
             buildingNameText.text = TextUtils.GetBuildingName(instance.Id);
             hireCostPanel.Set(Root.Instance.Session.Helper.GetUnitHireCost(Id), Root.Instance.Session.Player.Account.Resources, true);
             armyCountText.text = instance.Army.ToString();
@@ -69,10 +69,10 @@ namespace Idle.Ui
 
             currentBaseAttack.text = NumberUtils.ConvertToSuffixNotation(currAttack, false, 1);
             hireAttackAddon.text = "+" + NumberUtils.ConvertToSuffixNotation(nextAttack - currAttack, false, 1);
-            RefresHireButton();
+            RefreshHireButton();
         }
 
-        void RefresHireButton()
+        void RefreshHireButton()
         {
             hireButton.SetActive(Root.Instance.Session.Helper.CanHireUnit(Id));
         }

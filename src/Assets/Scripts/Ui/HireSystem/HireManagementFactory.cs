@@ -14,8 +14,8 @@ namespace Idle.Ui
 
         public HireItem CreateHireItem(string id)
         {
-            GameObject headerInst = Root.Instance.Services.Resolve<IResource>().MakeInstance<GameObject>(hireItemPrefab);
-            HireItem hireControl = headerInst.GetComponent<HireItem>();
+            GameObject itemInst = Root.Instance.Services.Resolve<IResource>().MakeInstance<GameObject>(hireItemPrefab);
+            HireItem hireControl = itemInst.GetComponent<HireItem>();
             hireControl.Id = id;
             return hireControl;
         }

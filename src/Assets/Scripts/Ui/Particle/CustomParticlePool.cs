@@ -32,11 +32,11 @@ namespace Idle.Ui
         private Transform dstTransform;
         private Transform srcTransform;
 
-        public void Emit(bool destroyAferEmit, Transform srcTranform, Transform dstTransform)
+        public void Emit(bool destroyAfterEmit, Transform srcTransform, Transform dstTransform)
         {
             this.dstTransform = dstTransform;
-            srcTransform = srcTranform;
-            destroyAfterEmit = destroyAferEmit;
+            this.srcTransform = srcTransform;
+            this.destroyAfterEmit = destroyAfterEmit;
 
             StartCoroutine(EmitCoroutine());
         }

@@ -32,7 +32,7 @@ namespace Idle.Gesture
         public void Init(IBattle battle, Events visualEvents)
         {
             this.battle = battle;
-            RegisterFromEvents();
+            RegisterForEvents();
             StartTimedUpdate(0.3f);
             unitManagement.gameObject.SetActive(true);
             hireManagement.gameObject.SetActive(true);
@@ -124,7 +124,7 @@ namespace Idle.Gesture
             loading.SetActive(visible);
         }
 
-        void RegisterFromEvents()
+        void RegisterForEvents()
         {
             Root.Instance.Session.Events.AccountChanged += HandleAccountChanged;
             battle.Actions.TeamDpsRecomputed += HandleTeamDpsRecomputed;

@@ -49,7 +49,7 @@ namespace Idle.Gesture
 
         protected override void AwakeMe()
         {
-            exitButton.onClick.AddListener(HandleExistButtonClick);
+            exitButton.onClick.AddListener(HandleExitButtonClick);
             unitsButton.onClick.AddListener(HandleUnitsButtonClick);
             fightBossButton.onClick.AddListener(HandleStartBossFightClick);
             leaveFightButton.onClick.AddListener(HandleLeaveFightClick);
@@ -153,13 +153,13 @@ namespace Idle.Gesture
             }
 
             addingCoins = true;
-            yield return StartCoroutine(Brivabex.Utils.Iterate((double)startValue, (double)endValue, 0.1f,
+            yield return StartCoroutine(Brivabex.Utils.Iterate(startValue, endValue, 0.1f,
                 value => SetCoins(value)));
 
             addingCoins = false;
         }
 
-        void HandleExistButtonClick()
+        void HandleExitButtonClick()
         {
             if (OptionsButtonClicked != null)
             {
